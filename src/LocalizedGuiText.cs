@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LocalizedGuiText : MonoBehaviour {
+
+	public SoLocalizationText localizedText;
+
+	void OnEnable () {
+		GetComponent<GUIText>().text = localizedText.Text;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class StartScreenGuiWindow : MonoBehaviour 
+{
+	void Start () 
+    {
+	  
+	}
+	
+	void Update () 
+    {
+	
+	}
+}

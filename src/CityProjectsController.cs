@@ -42,6 +42,10 @@ public class CityProjectsController : MonoBehaviour {
 			projectParcelType = -1;
 		}else if(projectParcelType >= 0 && projectDeadlineDay >= GameController.day && StageController.finishedParcelType == projectParcelType ){
 			
+			GameController.cash += GameController.GetParcelList()[projectParcelType].parcelCashAward;
+			GameController.AddExperience(GameController.GetParcelList()[projectParcelType].parcelExperienceAward);
+			ProjectDone();
+			StageController.finishedParcelType = -1;
 		}
 		GameController.SaveProjectNextRandomizeDay(nextProjectRandomizeDay);
 		GameController.SaveProjectDeadlineDay(projectDeadlineDay);

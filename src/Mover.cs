@@ -5,13 +5,6 @@
  */
 using UnityEngine;
 
-public enum MOUSE_BUTTON {
-	NONE,
-	MOUSE_LEFT,
-	MOUSE_CENTER,
-	MOUSE_RIGHT
-}
-
 public class Mover : MonoBehaviour {
 
 	bool mouseDown;

@@ -53,6 +53,22 @@ public class ShopItemsSystem : MonoBehaviour
         GoogleIAB.init( androidRSAkey );
 	}
 
+    void OnEnable()
+    {
+        GoogleIAB.purchaseSucceededEvent += ConsumeItem;
+        GoogleIAB.purchaseFailedEvent += OnConsumeError;
+        GoogleIAB.consumePurchaseSucceededEvent += OnConsumeEnded;
+        GoogleIAB.consumePurchaseFailedEvent += OnConsumeError;
+    }
+
+    void OnDisable()
+    {
+        GoogleIAB.purchaseSucceededEvent -= ConsumeItem;
+        GoogleIAB.purchaseFailedEvent -= OnConsumeError;
+        GoogleIAB.consumePurchaseSucceededEvent -= OnConsumeEnded;
+        GoogleIAB.consumePurchaseFailedEvent -= OnConsumeError;
+    }
+
     public static void PurchasePack1()
     {
         PurchaseItem(instance.androidPackId1);

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DenyGuiWindow : GuiWindow {
+
+	public void OnDeny () {
+		OnActivate();
+	}
+
+	public void OnOkButtonClick () {
+		OnDeactivateFast();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LocalizedStringOnAwake : MonoBehaviour {
+
+	public SoLocalizationText localizedText;
+
+	void Awake () {
+		GetComponent<TextMesh>().text = localizedText.Text;
+	}
+}

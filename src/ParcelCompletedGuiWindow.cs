@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ParcelCompletedGuiWindow : GuiWindow {
+
+	public void OnCloseButtonClick () {
+		OnDeactivateFast();
+	}
+}

@@ -11,7 +11,6 @@ using Object = UnityEngine.Object;
 
 public static class LobbyScene {
 	public const float FrameTime = 0.05f;
-	static Transform prefabs;
 
 	public static void Register () { Engine.AddScene("lobby", Build); }
 
@@ -43,7 +42,7 @@ public static class LobbyScene {
 			if (f.GetValue(c) as Object != null) continue;
 			if (t == typeof(GameObject)) f.SetValue(c, Go(f.Name, c.transform));
 			else if (t == typeof(SoLocalizationText)) f.SetValue(c, L(f.Name));
-			else if (typeof(Component).IsAssignableFrom(t) && !typeof(MonoBehaviour).IsAssignableFrom(t) && t != typeof(Transform) && t != typeof(Camera))
+			else if (typeof(Component).IsAssignableFrom(t) && !typeof(MonoBehaviour).IsAssignableFrom(t) && t != typeof(Transform))
 				f.SetValue(c, Go(f.Name, c.transform).AddComponent(t));
 		}
 	}
@@ -109,8 +108,7 @@ public static class LobbyScene {
 	// their back buttons below at y -6) and confirm, deny, shop (x > 9); bottom row options (left)
 	// and the summaries (right).
 	static void Build () {
-		if (!GameController.instance) { LobbyController.firstRun = true; TutorialGuiWindow.currentTutorial = null; InteractiveCamera.busy = false; }
-		prefabs = new GameObject("prefabs").transform;
+		Transform prefabs = new GameObject("prefabs").transform; // inactive: templates to clone
 		prefabs.gameObject.SetActive(false);
 
 		GameObject effect = Go("buyEffect", prefabs);

@@ -47,14 +47,13 @@ namespace UnityEngine {
 		}
 
 		// Destroys every object (DontDestroyOnLoad ones too), forgets the scenes, clears
-		// PlayerPrefs, input and time.
+		// PlayerPrefs and input. Time runs on, as the game keeps times in statics.
 		public static void Reset () {
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); scenes.Clear(); openedURLs.Clear();
 			pendingLevel = null; building = null; inFrame = quit = false;
 			Physics.Clear(); Input.Clear(); PlayerPrefs.DeleteAll();
-			Time.time = Time.deltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
-			Time.frameCount = 0;
+			Time.deltaTime = Time.timeSinceLevelLoad = 0;
 			Application.loadedLevel = 0;
 		}
 

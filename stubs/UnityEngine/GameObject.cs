@@ -95,7 +95,7 @@ namespace UnityEngine {
 		// Calls the method (private and inherited ones too) on every MonoBehaviour here.
 		public void SendMessage (string methodName, object value = null) {
 			bool any = false;
-			if (activeInHierarchy)
+			if (activeInHierarchy && !destroyed)
 				foreach (Component c in comps.ToArray()) {
 					if (!(c is MonoBehaviour)) continue;
 					MethodInfo m = Engine.Find(c.GetType(), methodName, value);

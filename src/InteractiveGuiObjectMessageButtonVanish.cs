@@ -7,12 +7,10 @@ public class InteractiveGuiObjectMessageButtonVanish : InteractiveGuiObjectMessa
 	{
 		base.OnMouseClick();
 		if (parameter != string.Empty) {
-			target.SendMessage(message,parameter);
 			gameObject.SetActive(false);
 		}
 		else
 		{
-			target.SendMessage(message);
 			gameObject.SetActive(false);
 		}
 	}

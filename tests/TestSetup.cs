@@ -19,5 +19,6 @@ public static class TestSetup {
 		RepairSimulationGuiWindow.isOnScreen = false;
 		GameController.bonusTaskCashMultiply = GameController.bonusTaskExpMultiply = 1;
 		GoogleIAB.testPurchasesPaid = false;
+		WeatherController.currentWeather = null;
 	}
 }

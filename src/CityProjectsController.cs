@@ -44,9 +44,10 @@ public class CityProjectsController : MonoBehaviour {
 			
 			GameController.cash += GameController.GetParcelList()[projectParcelType].parcelCashAward;
 			GameController.AddExperience(GameController.GetParcelList()[projectParcelType].parcelExperienceAward);
+			GameController.Save();
 			ProjectDone();
-			StageController.finishedParcelType = -1;
 		}
+		StageController.finishedParcelType = -1;
 		GameController.SaveProjectNextRandomizeDay(nextProjectRandomizeDay);
 		GameController.SaveProjectDeadlineDay(projectDeadlineDay);
 		GameController.SaveProjectParcelType(projectParcelType);

@@ -15,6 +15,8 @@ public class GameController : MonoBehaviour
 	public bool isMusicOn = true;
 	public bool isDebug = false;
 	public int levelUpCCAmount = 10;
+	public int startingCash = 0;
+	public int startingCC = 0;
 
 	public List<VehicleAsset> vehicleList = new List<VehicleAsset>();
 	public List<ParcelAsset> parcelList = new List<ParcelAsset>();
@@ -93,8 +95,8 @@ public class GameController : MonoBehaviour
 	}
 
 	private void Load () {
-		cash = PlayerPrefs.GetInt("cash", 0);
-		cc = PlayerPrefs.GetInt("cc", 0);
+		cash = PlayerPrefs.GetInt("cash", startingCash);
+		cc = PlayerPrefs.GetInt("cc", startingCC);
 		experience = PlayerPrefs.GetInt("experience", 0);
 		day = PlayerPrefs.GetInt("day", 1);
 		isSoundOn = PlayerPrefs.GetInt("sound", isSoundOn ? 1 : 0) == 1;
@@ -128,8 +130,11 @@ public class GameController : MonoBehaviour
 		}
 	}
 
+	// The purchase whole: the vehicle and the money paid for it.
 	public static void SaveVehicleState (int id) {
 		PlayerPrefs.SetInt(VehicleKey(id, "purchased"), 1);
+		PlayerPrefs.SetInt("cash", cash);
+		PlayerPrefs.SetInt("cc", cc);
 	}
 
 	public static void SaveSoundState () {

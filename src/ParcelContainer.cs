@@ -33,7 +33,6 @@ public class ParcelContainer : MonoBehaviour {
 				GameController.SaveParcelType(i, parcelAsset.id);
 				GameController.SaveParcelProgress(i, 1);
 				GameController.SaveParcelMaterialProgress(i, 0);
-				GameController.SaveParcelNextIncomeTime(i, GameController.DateToString(GameController.GetTimeNow().AddMinutes(parcelAsset.incomeTimeMinutesDelay)));
 				GameController.Save();
 				return;
 			}

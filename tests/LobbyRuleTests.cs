@@ -142,7 +142,7 @@ public class LobbyRuleTests : LobbyTest {
 		StageController.finishedParcelType = 0;
 		day = 11; // finished on the deadline day
 		Load();
-		Assert.Equal((4600, 100), (cash, experience));
+		Assert.Equal((4600, 100, 4600), (cash, experience, PlayerPrefs.GetInt("cash"))); // saved with the project
 		Assert.Equal((-1, 16, -1), (GetProjectParcelType(), GetProjectNextRandomizeDay(), StageController.finishedParcelType));
 		day = 15;
 		Load();

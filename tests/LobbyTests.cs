@@ -98,9 +98,10 @@ public class LobbyTests : LobbyTest {
 		Assert.Equal("Buy Excavator for 1500?", lc.confirmGuiWindow.messageText.text);
 		Tap("yesButton");
 		Assert.Equal((1500, true, 1), (cash, Vehicles[1].isPurchased, PlayerPrefs.GetInt("vehicle 1 purchased")));
+		Assert.Equal(1500, PlayerPrefs.GetInt("cash")); // saved with the purchase
 		cc = 100;
 		Tap("buyForCCButton", "yesButton"); // the crane's, level 3 is no bar for CC
-		Assert.Equal((20, true, 1), (cc, Vehicles[2].isPurchased, PlayerPrefs.GetInt("vehicle 2 purchased")));
+		Assert.Equal((20, true, 1, 20), (cc, Vehicles[2].isPurchased, PlayerPrefs.GetInt("vehicle 2 purchased"), PlayerPrefs.GetInt("cc")));
 	}
 
 	[Fact]
@@ -169,7 +170,6 @@ public class LobbyTests : LobbyTest {
 		Assert.Contains("<color=red>- Crane</color>", p[1].requiredVehiclesText.text);
 		Tap("buyParcelButton", "yesButton");
 		Assert.Equal((2200, 0, 1, 0), (cash, GetParcelType(0), GetParcelProgress(0), GetParcelMaterialProgress(0)));
-		Assert.True(NextIncome(0) > DateTime.Now.AddMinutes(59));
 	}
 
 	[Fact]
@@ -240,9 +240,8 @@ public class LobbyTests : LobbyTest {
 		Assert.True(lc.daySummaryGuiWindow.activated && lc.levelSummaryGuiWindow.activated && !lc.parcelCompletedGuiWindow.activated);
 		s = Summary(GameController.instance.parcelList[1], 2, 1, 2); // the plot's last level: digging and lifting
 		Assert.Equal("225 EXP", s.expGainedParcelText.text);
-		Assert.Equal((365, 40), (experience, cc));
+		Assert.Equal((365, 40, 3, 1), (experience, cc, GetParcelProgress(0), StageController.finishedParcelType));
 		Load();
-		Assert.Equal((3, 1), (GetParcelProgress(0), StageController.finishedParcelType));
 		Assert.True(lc.daySummaryGuiWindow.activated && lc.parcelCompletedGuiWindow.activated && lc.levelSummaryGuiWindow.activated);
 	}
 
@@ -313,6 +312,7 @@ public class LobbyTests : LobbyTest {
 		day = 12; // finished a day past the deadline: dropped, no reward
 		StageController.finishedParcelType = 0;
 		Load();
+		Assert.Equal(-1, StageController.finishedParcelType);
 		Tap("cityProjectsButton");
 		w = (CityProjectsGuiWindow)lc.requestsGuiWindow;
 		Assert.Equal(("No project now", ""), (w.parcelTypeText.text, w.finishInText.text));

@@ -120,6 +120,7 @@ public static class LobbyScene {
 			dig = Task("Dig the foundation", "Fundament ausheben", 400, 60, digger, L("Concrete", "Beton")),
 			lift = Task("Lift the beams", "Träger heben", 700, 90, crane, L("Steel", "Stahl"));
 		var game = Add<GameController>(Go("gameController", null));
+		(game.startingCash, game.startingCC) = (3000, 20);
 		game.vehicleList.AddRange(new[] { loader, digger, crane });
 		game.concractTemplateList.AddRange(new[] { Contract("simulation small", gravel), Contract("simulation", gravel, dig), Contract("simulation city", dig, lift) });
 		game.parcelList.Add(Parcel(0, "Corner lot", "Eckgrundstück", 800, 100, Level(300, gravel)));
@@ -284,8 +285,6 @@ public static class LobbyScene {
 		var done = lc.parcelCompletedGuiWindow = Win<ParcelCompletedGuiWindow>("parcelCompletedWindow");
 		Label(done, "text", L("Parcel completed!", "Grundstück fertig!"));
 		Btn("closeParcelCompletedButton", done, 16, -10, done, "OnCloseButtonClick");
-
-		if (!PlayerPrefs.HasKey("cash")) { PlayerPrefs.SetInt("cash", 3000); PlayerPrefs.SetInt("cc", 20); } // a new player's start
 	}
 
 	// The camera's view of a world point, in pixels.

@@ -14,6 +14,8 @@ public class ExcavatorVehicle : ControllableVehicle {
 
 	public GameObject turretObject;
 	public GameObject armObject;
+	public float driveSpeed = 5.0f;
+	public float turnSpeed = 45.0f;
 	public float turretRotationSpeed = 30.0f;
 	public float armRotationSpeed = 20.0f;
 	public float armMinAngle = -30.0f;
@@ -23,29 +25,33 @@ public class ExcavatorVehicle : ControllableVehicle {
 
 	protected override void HandleMovement () {
 		base.HandleMovement();
-		float step = Time.deltaTime * hydraulicsSpeedModifier * durabilitySpeedModifier;
-		currentTurretRotation = Mathf.Repeat(currentTurretRotation + axisX * turretRotationSpeed * step, 360.0f);
-		currentArmAngle = Mathf.Clamp(currentArmAngle + axisY * armRotationSpeed * step, armMinAngle, armMaxAngle);
+		float step = Time.deltaTime * durabilitySpeedModifier;
+		if (isDigging) {
+			step *= hydraulicsSpeedModifier;
+			currentTurretRotation = Mathf.Repeat(currentTurretRotation + axisX * turretRotationSpeed * step, 360.0f);
+			currentArmAngle = Mathf.Clamp(currentArmAngle + axisY * armRotationSpeed * step, armMinAngle, armMaxAngle);
+		} else {
+			step *= speedUpgradeModifier;
+			transform.Translate(Vector3.forward * axisY * driveSpeed * step);
+			transform.Rotate(Vector3.up * axisX * turnSpeed * step);
+		}
 		turretObject.transform.localEulerAngles = new Vector3(0.0f, currentTurretRotation, 0.0f);
 		armObject.transform.localEulerAngles = new Vector3(currentArmAngle, 0.0f, 0.0f);
 		if (hydraulicsAudio != null) {
-			hydraulicsAudio.isSourceEnabled = axisX != 0 || axisY != 0;
+			hydraulicsAudio.isSourceEnabled = isDigging && (axisX != 0 || axisY != 0);
 		}
 	}
 
 	void PlayAnimation (string clip) {
-		Animation clips = GetComponentInChildren<Animation>();
-		if (clips != null) {
-			clips.Play(clip);
-		}
+		GetComponentInChildren<Animation>().Play(clip);
 	}
 
-	// Enter the dig spot.
+	// Work the turret and arm: the axes turn and lift them instead of driving.
 	public override void OnButton0 () {
 		isDigging = true;
 	}
 
-	// Leave the dig spot.
+	// Drive again: the axes move and turn the machine.
 	public override void OnButton1 () {
 		isDigging = false;
 	}

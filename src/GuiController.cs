@@ -11,13 +11,7 @@ public class GuiController : MonoBehaviour {
 	}
 
 	public void OnPause () {
-		if (GameStatesController.isPaused) {
-			return;
-		}
 		GameStatesController.isPaused = true;
-		if (pauseGuiWindow == null) {
-			pauseGuiWindow = FindObjectOfType<PauseGuiWindow>();
-		}
 		pauseGuiWindow.OnActivate();
 	}
 

@@ -14,9 +14,6 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void Start () {
-		if (vehiclesOnScene.Length == 0) {
-			vehiclesOnScene = FindObjectsOfType<ControllableVehicle>();
-		}
 		foreach (ControllableVehicle vehicle in vehiclesOnScene) {
 			vehicle.DisableVehicle();
 		}

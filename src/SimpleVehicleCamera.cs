@@ -10,9 +10,6 @@ public class SimpleVehicleCamera : MonoBehaviour {
 	Quaternion rotationOffset;
 
 	void Start () {
-		if (target == null) {
-			target = transform.parent.GetComponentInChildren<ControllableVehicle>().transform;
-		}
 		Quaternion unturn = Quaternion.Euler(0, -target.eulerAngles.y, 0);
 		offset = unturn * (transform.position - target.position);
 		rotationOffset = unturn * transform.rotation;

@@ -1,72 +1,82 @@
-// Gameplay jobs 22-27 on the smallest scenes, with the engine's calls made as the engine makes them.
+// Gameplay jobs 22-27 on the example's site scene, reached from its lobby, with the GUI tapped
+// through the game's InteractiveCamera.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using static GameplayScene;
+using static LobbyScene;
 using Object = UnityEngine.Object;
-using Fn = InteractiveGuiObjectButton0.ButtonFunctions;
 
 public class GameplayTests {
 	public GameplayTests () { TestSetup.Fresh(); }
 
 	static T Live<T> () where T : Object { return Object.FindObjectOfType<T>(); }
 
-	ExcavatorVehicle a, e;
+	// The example's lobby, then the site of these of its tasks (TestSetup.Tasks).
+	static ControllableVehicle Site (params int[] tasks) {
+		Register();
+		Application.LoadLevel("lobby");
+		Settle();
+		StageController.lastTasksInContract = TestSetup.Tasks(tasks);
+		Application.LoadLevel("simulation");
+		Frames(1);
+		return PlayerController.currentVehicle;
+	}
+
+	// The pointer held on the control at (dx, dy) from its centre for frames; Up lets it go.
+	static void Hold (string control, float dx = 0, float dy = 0, int frames = 1) {
+		Collider c = Buttons().First(b => b.name == control);
+		Input.SetMouse(ToScreen(c.transform.position + new Vector3(dx, dy, 0)), true);
+		Frames(frames);
+	}
+	static void Up () { Input.SetMouse(Input.mousePosition, false); Frames(1); }
+	static void Tap (string control) { Hold(control); Up(); }
+
+	static void Near (Vector3 expected, Vector3 actual) {
+		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
+	}
 
 	[Fact]
 	public void Job22_GuiControlsDriveTheCurrentVehicleTurnItsCameraAndToggleToTheNext () {
-		GameObject ga = Prefab(), gb = Prefab();
-		Control<InteractiveGuiObjectSteer>(ga, -6);
-		Control<InteractiveGuiObjectGas>(ga, -2).valueChangeCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
-		Control<InteractiveGuiObjectCameraRotate>(ga, 2);
-		Control<InteractiveGuiObjectVehicleToggle>(ga, 6);
-		Control<InteractiveGuiObjectRail>(gb, -6);
-		Control<InteractiveGuiObjectButton0>(gb, -2).buttonFunction = Fn.Button4;
-		Stage(() => { a = Vehicle<ExcavatorVehicle>(0, ga); e = Vehicle<ExcavatorVehicle>(10, gb); });
-
-		Hold(Live<InteractiveGuiObjectSteer>(), 0.5f, 0, 2);
-		Assert.Equal(0.5f, a.axisX, 3);
+		var e = (ExcavatorVehicle)Site(1, 2);
+		Hold("steer", 0.5f, 0, 2);
+		Assert.Equal(0.5f, e.axisX, 3);
 		Up();
-		Hold(Live<InteractiveGuiObjectGas>(), 0, 0, 2);   // mid-gas: curve(0.5)
-		Assert.Equal(0.5f, a.axisY, 3);
-		Up();
-		var rotate = Live<InteractiveGuiObjectCameraRotate>();
-		Hold(rotate, -0.5f); Hold(rotate, 0.5f, 0, 20); Up();   // a slow drag turns the camera by the drag
-		Assert.Equal(1f, a.thirdPersonCamera.targetRotation, 3);
-		Assert.Equal(1f, a.thirdPersonCamera.transform.eulerAngles.y, 2);
-		Tap(rotate);   // a quick tap resets it
-		Assert.Equal(0f, a.thirdPersonCamera.targetRotation);
-
-		Tap(Live<InteractiveGuiObjectVehicleToggle>());
-		Assert.Same(e, PlayerController.currentVehicle);
-		Assert.False(a.thirdPersonCamera.gameObject.activeSelf);
-		Hold(Live<InteractiveGuiObjectRail>(), 0, 0.5f, 2);   // its GUI came with it
+		Hold("gas", 0, 0, 2);   // mid-gas: curve(0.5)
 		Assert.Equal(0.5f, e.axisY, 3);
 		Up();
-		Tap(Live<InteractiveGuiObjectButton0>());
-		Assert.True(e.isDemolishing);
+		Hold("cameraRotate", -0.5f); Hold("cameraRotate", 0.5f, 0, 8); Up();   // a slow drag turns the camera by the drag
+		SimpleVehicleCamera camera = e.thirdPersonCamera;
+		Assert.Equal(1f, camera.targetRotation, 3);
+		Assert.Equal(1f, camera.transform.eulerAngles.y - e.transform.eulerAngles.y, 2);
+		Tap("cameraRotate");   // a quick tap resets it
+		Assert.Equal(0f, camera.targetRotation);
+
+		Tap("vehicleToggle");
+		var c = (CraneVehicle)PlayerController.currentVehicle;
+		Assert.False(camera.gameObject.activeSelf);
+		Hold("rail", 0, 0.5f, 2);   // its GUI came with it
+		Assert.Equal(0.5f, c.axisY, 3);
+		Up();
+		Tap("hookButton");
+		Assert.True(c.hookObject.transform.localPosition.z < 0);   // Button0 drops the hook
 	}
 
 	[Fact]
 	public void DrivingInputIsBlockedWhilePausedInATutorialInRepairOrFinishedAndForOtherVehicles () {
-		RepairSimulationGuiWindow repair = null;
-		Stage(() => {
-			a = Vehicle<ExcavatorVehicle>(0, Prefab());
-			e = Vehicle<ExcavatorVehicle>(10, a.vehicleGuiPrefab);
-			repair = Window<RepairSimulationGuiWindow>();
-		});
+		ControllableVehicle a = Site(1, 2), other = PlayerController.playerController.vehiclesOnScene[1];
+		var repair = new GameObject("repair").AddComponent<RepairSimulationGuiWindow>();
+		Hold("gas", 0, 0); Up();   // the gas stays at half
 		Input.SetAxis("Horizontal", 0.25f);
-		Input.SetAxis("Vertical", 0.75f);
-		a.joyAxisY = 0.5f;   // keys and controls add up to at most 1
-		Run(1);
-		Assert.Equal(new[] { 0.25f, 1f, 0f }, new[] { a.axisX, a.axisY, e.axisX });
+		Input.SetAxis("Vertical", 0.75f);   // keys and controls add up to at most 1
+		Frames(1);
+		Assert.Equal(new[] { 0.25f, 1f, 0f }, new[] { a.axisX, a.axisY, other.axisX });
 		void Blocked (Action block, Action unblock) {
-			block(); Run(1);
+			block(); Frames(1);
 			Assert.Equal(0f, a.axisX);
-			unblock(); Run(1);
+			unblock(); Frames(1);
 			Assert.Equal(0.25f, a.axisX);
 		}
 		Blocked(() => GameStatesController.isPaused = true, () => GameStatesController.isPaused = false);
@@ -75,149 +85,115 @@ public class GameplayTests {
 		Blocked(() => GameStatesController.state = GAME_STATE.FINISHED, () => GameStatesController.state = GAME_STATE.NORMAL);
 	}
 
-	CraneVehicle c;
-	LiftedObject load;
-	InteractiveGuiObjectButton0 drop;
-
-	void CraneSite () {
-		var gui = Prefab();
-		Control<InteractiveGuiObjectButton0>(gui, 0);
-		Stage(() => {
-			c = Crane(gui);
-			load = Lifted(0, 5, 0, -5);
-			Box(Go("crate", null, 5, 0.5f, 0));   // not ground (layer 0)
-		});
-		drop = Live<InteractiveGuiObjectButton0>();
-	}
-
-	static void Turn (float axis, int frames) { Input.SetAxis("Horizontal", axis); Run(frames); Input.SetAxis("Horizontal", 0); }
+	// The crane at x 15 with its hook 5 ahead; its first load under the hook, the load's marker a
+	// quarter turn on.
+	static void Turn (float axis, int frames) { Axis("Horizontal", axis, frames); }
 
 	[Fact]
 	public void Job23_CraneLiftsTheLoadAndSetsItDownOnItsMarker () {
-		CraneSite();
-		Tap(drop); Run(70);   // the hook drops onto the load, picks it up and comes back up
+		var c = (CraneVehicle)Site(2);
+		LiftedObject load = Object.FindObjectsOfType<LiftedObject>()[0];
+		Tap("hookButton"); Frames(30);   // the hook drops onto the load, picks it up and comes back up
 		Assert.Same(c.hookObject.transform, load.transform.parent);
 		Assert.True(load.constructionMarker.visuals.activeSelf);
-		Turn(1, 100);   // half a turn at 90 degrees a second
-		Tap(drop); Run(70);
+		Turn(1, 20);   // a quarter turn at 90 degrees a second
+		Tap("hookButton"); Frames(30);
 		Assert.Null(load.transform.parent);
 		Assert.True(load.isPlaced);
 		Near(load.constructionMarker.transform.position, load.transform.position);
 		Assert.False(load.constructionMarker.visuals.activeSelf);
+		Assert.Equal("1/2", ObjectivesController.GetObjectivesProgress()[0].objectiveContainer.counter.text);
 	}
 
 	[Fact]
 	public void CraneMovesOnlyIdleWithinItsLimitsAndSetsLoadsDownOnGroundCountingOnlyOnTheMarker () {
-		CraneSite();
+		var c = (CraneVehicle)Site(2);
+		LiftedObject load = Object.FindObjectsOfType<LiftedObject>()[0];
 		Transform hook = c.hookObject.transform, trolley = c.railedObject.transform;
 		FieldInfo turret = typeof(CraneVehicle).GetField("currentTurretRotation", BindingFlags.NonPublic | BindingFlags.Instance);
-		Tap(drop);
-		Input.SetAxis("Vertical", 1); Turn(1, 10);   // neither turret nor trolley moves while the hook drops
+		float d = 5 * Mathf.Sin(Mathf.PI / 4);
+		SiteScene.Box(Go("crate", null, 15 + d, 0.5f, d));   // at 45 degrees; not ground (layer 0)
+		Tap("hookButton");
+		Input.SetAxis("Vertical", 1); Turn(1, 4);   // neither turret nor trolley moves while the hook drops
 		Input.SetAxis("Vertical", 0);
 		Assert.Equal(0f, (float)turret.GetValue(c));
 		Assert.Equal(-5f, trolley.localPosition.y);
-		Run(25);
-		Hold(drop);   // pressed while the hook comes up: it goes on up
+		Frames(12);
+		Hold("hookButton");   // pressed while the hook comes up: it goes on up
 		float z = hook.localPosition.z;
-		Up(); Run(1);
+		Up();
 		Assert.True(hook.localPosition.z > z + 0.2f);
-		Run(40);
-		Turn(1, 50); Tap(drop); Run(70);   // onto the crate: the hook stops and keeps the load
+		Frames(20);
+		Turn(1, 10); Tap("hookButton"); Frames(30);   // onto the crate: the hook stops and keeps the load
 		Assert.Same(hook, load.transform.parent);
-		Turn(1, 100); Tap(drop); Run(70);   // onto ground away from the marker: set down, not counted
+		Turn(1, 20); Tap("hookButton"); Frames(30);   // onto ground away from the marker: set down, not counted
 		Assert.Null(load.transform.parent);
 		Assert.False(load.isPlaced);
-		Near(new Vector3(-5, 0, 0), load.transform.position);
-		Turn(1, 100);   // 270 + 180 wraps to 90, 90 - 180 to 270
-		Assert.Equal(90f, (float)turret.GetValue(c), 1);
-		Turn(-1, 100);
-		Assert.Equal(270f, (float)turret.GetValue(c), 1);
-		c.railedObjectSpeed = 100;
-		Input.SetAxis("Vertical", 1); Run(3);
+		Near(new Vector3(15 + d, 0, -d), load.transform.position);
+		Turn(1, 60);   // 135 + 270 wraps to 45, 45 - 270 to 135
+		Assert.Equal(45f, (float)turret.GetValue(c), 1);
+		Turn(-1, 60);
+		Assert.Equal(135f, (float)turret.GetValue(c), 1);
+		c.railedObjectSpeed = 60;   // 3 a frame
+		Axis("Vertical", 1, 2);
 		Assert.Equal(0f, trolley.localPosition.y);
-		Input.SetAxis("Vertical", -1); Run(8);
+		Axis("Vertical", -1, 5);
 		Assert.Equal(-13f, trolley.localPosition.y);
 	}
 
-	// An excavator on a dig spot (soil), a drop spot and a house to demolish (layer 12, under the
-	// shovel), with its buttons 0-4; and which of them show.
-	ExcavatorDiggingController d;
-	ExcavatorDigSpot dig;
-	ExcavatorDropSpot dump;
-	DemolishObject house;
-	InteractiveGuiObjectButton0Excavator[] b;
-
-	void Site () {
-		var gui = Prefab();
-		for (int i = 0; i < 5; i++) Control<InteractiveGuiObjectButton0Excavator>(gui, 3 * i - 6).buttonFunction = (Fn)i;
-		Stage(() => {
-			d = Excavator(gui);
-			Go("shovel", d.transform, 0, 1).AddComponent<ExcavatorDemolishController>().excavator = d.excavator;
-			dig = Spot<ExcavatorDigSpot>();
-			dig.fullness = 0.1f;
-			dump = Spot<ExcavatorDropSpot>();
-			house = Spot<DemolishObject>();
-			house.gameObject.layer = 12;
-		});
-		b = Object.FindObjectsOfType<InteractiveGuiObjectButton0Excavator>();
-	}
-	string Shown () {
-		return string.Concat(b.Where(x => x.transform.GetChild(0).gameObject.activeSelf && x.collider.enabled).Select(x => (int)x.buttonFunction));
+	// The excavator's buttons that show (visuals and collider on), by name.
+	static string Shown () {
+		return string.Join(" ", Object.FindObjectsOfType<InteractiveGuiObjectButton0Excavator>()
+			.Where(x => x.transform.GetChild(0).gameObject.activeSelf && x.collider.enabled).Select(x => x.name));
 	}
 
 	[Fact]
-	public void Job24_ExcavatorDigsMovesSoilFromSpotToSpotAndDemolishes () {
-		Site();
-		e = d.excavator;
-		Assert.Equal("024", Shown());
-		Tap(b[2]);   // dig: the clip's FillShovel event fills the shovel from the spot
-		Assert.True(e.GetComponentInChildren<Animation>().IsPlaying("Dig"));
-		d.FillShovel(); Run(1);
-		Assert.True(d.shovelSand.renderer.enabled);
-		Assert.Equal(0f, dig.fullness);
-		Assert.Equal("034", Shown());
-		Tap(b[3]);   // drop: the clip's events empty it onto the drop spot
-		Assert.Equal("4", Shown());
-		d.EmptyShovelStart(); d.EmptyShovelEnd(); d.DroppingAnimationEnd(); Run(1);
-		Assert.Equal(0.1f, dump.fullness);
-		Assert.False(d.shovelSand.renderer.enabled);
-		Assert.Equal("04", Shown());   // no soil left to dig
-		Tap(b[4]); Run(1);   // demolish: what lies under the shovel is damaged
+	public void Job24_ExcavatorDemolishesDrivesToTheHeapWorksItsArmDigsAndDropsTheSoil () {
+		var e = (ExcavatorVehicle)Site(1);
+		ExcavatorDigSpot heap = Live<ExcavatorDigSpot>();
+		ExcavatorDropSpot drop = Live<ExcavatorDropSpot>();
+		DemolishObject house = Live<DemolishObject>();
+		Assert.Equal("demolishButton", Shown());   // the house under its shovel
+		Tap("demolishButton"); Frames(10);   // what lies under the shovel is damaged; the clip's event ends it
 		Assert.True(house == null);
-		d.DemolishingAnimationEnd();
 		Assert.False(e.isDemolishing);
+		Axis("Vertical", 1, 20);   // driven 5 on, to the heap and the drop spot beside it
+		Near(new Vector3(0, 0, 5), e.transform.position);
+		Assert.Equal("enterButton digButton", Shown());
+		Tap("enterButton");   // working: the axes turn the turret, not the machine
+		Assert.Equal("leaveButton", Shown());
+		Turn(1, 10);
+		Assert.Equal(15f, e.turretObject.transform.localEulerAngles.y, 2);
+		Assert.Equal(0f, e.transform.eulerAngles.y);
+		Tap("leaveButton");
+		Assert.Equal("enterButton digButton", Shown());
+		Tap("digButton"); Frames(10);   // the Dig clip's event fills the shovel from the heap
+		Assert.Equal((true, 0.25f), (e.isShovelFull, heap.fullness));
+		Assert.Equal("enterButton dropButton", Shown());
+		Tap("dropButton");
+		Assert.Equal("", Shown());   // dropping
+		Frames(10);   // the Drop clip's events empty it onto the drop spot
+		Assert.Equal((false, 0.25f), (e.isShovelFull, drop.fullness));
+		Assert.Equal("enterButton digButton", Shown());
+		Tap("digButton"); Frames(10);   // the heap is empty: the contract is done
+		Assert.Equal("2/2", ObjectivesController.GetObjectivesProgress()[0].objectiveContainer.counter.text);
+		Assert.Equal("enterButton dropButton", Shown());
 	}
 
 	[Fact]
-	public void ExcavatorEnterAndLeaveButtonsFollowEachOtherAndLeavingTheZoneHidesAll () {
-		Site();
-		Tap(b[0]);
-		Assert.Equal("14", Shown());
-		Tap(b[1]);
-		Assert.Equal("024", Shown());
-		d.transform.parent.position = new Vector3(0, 0, 5); Run(1);
-		Assert.Equal("", Shown());
-	}
-
-	[Fact]
-	public void Job24_FrontLoaderFillsAtTheDigSpotEmptiesAtTheDropSpotAndItsButtonHidesWhenFull () {
-		var gui = Prefab();
-		Control<InteractiveGuiObjectButtonFrontLoader>(gui, -3);
-		Control<InteractiveGuiObjectButton0>(gui, 3).buttonFunction = Fn.Button1;
-		Stage(() => {
-			Box(Vehicle<FrontEndVehicle>(0, gui).gameObject);
-			dig = Spot<ExcavatorDigSpot>();
-			dump = Spot<ExcavatorDropSpot>(3);
-		});
-		var load = Object.FindObjectsOfType<InteractiveGuiObjectButton0>();
-		GameObject full = load[0].transform.GetChild(0).gameObject;
-		Tap(load[0]);
-		Assert.Equal(0.9f, dig.fullness, 3);
-		Assert.False(full.activeSelf);
-		Input.SetAxis("Vertical", 1); Run(30); Input.SetAxis("Vertical", 0);   // drive 3 on to the drop spot
-		Tap(load[1]);
-		Assert.Equal(0.1f, dump.fullness, 3);
-		Assert.True(full.activeSelf);
+	public void Job24_FrontLoaderFillsAtTheHeapEmptiesAtTheDropSpotAndItsButtonHidesWhenFull () {
+		Site(0);
+		ExcavatorDigSpot heap = Live<ExcavatorDigSpot>();
+		ExcavatorDropSpot drop = Live<ExcavatorDropSpot>();
+		GameObject visuals = Live<InteractiveGuiObjectButtonFrontLoader>().transform.GetChild(0).gameObject;
+		Axis("Vertical", 1, 16);   // 4 on, at the heap
+		Tap("loadButton");
+		Assert.Equal(0.25f, heap.fullness);
+		Assert.False(visuals.activeSelf);
+		Axis("Vertical", 1, 24);   // 6 on, at the drop spot
+		Tap("unloadButton");
+		Assert.Equal(0.25f, drop.fullness);
+		Assert.True(visuals.activeSelf);
 	}
 
 	[Fact]
@@ -229,94 +205,60 @@ public class GameplayTests {
 			a.isPurchased = p < 2;
 			parts.Add(new VehicleUpgrade.UpgradeEntry { upgradeAsset = a });
 		}
-		Stage(() => {
-			d = Excavator(Prefab());
-			foreach (Type t in new[] { typeof(EngineVehicleUpgrade), typeof(ExcavatorHydraulicsVehicleUpgrade), typeof(ExcavatorShovelVehicleUpgrade) })
-				((VehicleUpgrade)d.gameObject.AddComponent(t)).upgradeEntries = parts;
-		});
-		Assert.Equal(new[] { 1.5f, 1.5f, 1.5f }, new[] { d.excavator.speedUpgradeModifier, d.excavator.hydraulicsSpeedModifier, d.shovelSize });
-	}
-
-	static TaskAsset Task (string text) {
-		var t = ScriptableObject.CreateInstance<TaskAsset>();
-		t.description = LobbyScene.L(text);
-		t.requiredVehicle = ScriptableObject.CreateInstance<VehicleAsset>();
-		t.reward = 100;
-		return t;
+		var e = (ExcavatorVehicle)Site(1);
+		foreach (Type t in new[] { typeof(EngineVehicleUpgrade), typeof(ExcavatorHydraulicsVehicleUpgrade), typeof(ExcavatorShovelVehicleUpgrade) })
+			((VehicleUpgrade)e.gameObject.AddComponent(t)).upgradeEntries = parts;
+		Frames(1);
+		Assert.Equal(new[] { 1.5f, 1.5f, 1.5f }, new[] { e.speedUpgradeModifier, e.hydraulicsSpeedModifier, e.GetComponent<ExcavatorDiggingController>().shovelSize });
 	}
 
 	[Fact]
 	public void Job26_ObjectivesCountTheTaskButtonPausesResumesOrLeavesAndAllDoneEndsTheContract () {
-		TaskAsset place = Task("Place the loads"), raze = Task("Raze the house");
-		StageController.lastTasksInContract = new List<TaskAsset> { place, raze };
-		LiftedObject a = null, b2 = null;
-		PauseGuiWindow pause = null;
-		SummaryGuiWindow summary = null;
-		Component task = null, resume = null, leave = null;
-		Stage(() => {
-			Go("game").AddComponent<GameController>();
-			Vehicle<ExcavatorVehicle>(0, Prefab());
-			a = Go("a").AddComponent<LiftedObject>();
-			b2 = Go("b").AddComponent<LiftedObject>();
-			a.taskAsset = b2.taskAsset = place;
-			house = Spot<DemolishObject>(9);
-			house.taskAsset = raze;
-			var item = Go("objective");
-			item.SetActive(false);
-			LobbyScene.Fill(objectives.objectivePrefab = item.AddComponent<ObjectiveContainer>());
-			objectives.objectiveSpot = Go("hud");
-			LobbyScene.Fill(pause = Window<PauseGuiWindow>());
-			pause.objectivePrefab = objectives.objectivePrefab;
-			resume = Button(pause, -3, 3, gui, "OnResumeButtonClick");
-			leave = Button(pause, 3, 3, pause, "OnConfrimYesButtonClick");
-			task = Go("tasks", null, Cam.x + 6, 4).AddComponent<InteractiveGuiObjectButtonClickTaskContainer>();
-			Box(task.gameObject, 2, 1, 0.2f);
-			LobbyScene.Fill(summary = Window<SummaryGuiWindow>());
-		});
+		Site(0, 1);   // gravel: its heap; digging: its heap and the house
 		string[] Counters (IEnumerable<ObjectiveContainer> l) { return l.Select(o => o.counter.text).ToArray(); }
-		Assert.Equal(new[] { "0/2", "0/1" }, Counters(ObjectivesController.GetObjectivesProgress().Select(o => o.objectiveContainer)));
-		a.LoadPlaced();
-		Tap(task); Run(25);
+		Assert.Equal(new[] { "0/1", "0/2" }, Counters(ObjectivesController.GetObjectivesProgress().Select(o => o.objectiveContainer)));
+		Live<DemolishObject>().SendMessage("DamageObject", 1000f);
+		Tap("tasksButton"); Frames(10);
+		var pause = Live<PauseGuiWindow>();
 		Assert.True(GameStatesController.isPaused);
-		Assert.Equal(new[] { "1/2", "0/1" }, Counters(pause.tempObjList));
-		Assert.Equal("Raze the house", pause.tempObjList[1].description.text);
-		Tap(resume); Run(25);
+		Assert.Equal(new[] { "0/1", "1/2" }, Counters(pause.tempObjList));
+		Assert.Equal("Dig the foundation", pause.tempObjList[1].description.text);
+		Tap("resumeButton"); Frames(10);
 		Assert.False(GameStatesController.isPaused);
 		Assert.Empty(pause.tempObjList);
-		b2.LoadPlaced();
-		house.SendMessage("DamageObject", 1000f);
+		foreach (ExcavatorDigSpot heap in Object.FindObjectsOfType<ExcavatorDigSpot>()) heap.OnDig(0.5f);
 		Assert.Equal(GAME_STATE.FINISHED, GameStatesController.state);
 		Assert.Equal(2, GameController.day);
-		Assert.True(summary.activated);
-		Tap(task); Run(25); Tap(leave);
+		Assert.True(Live<SummaryGuiWindow>().activated);
+		Tap("tasksButton"); Frames(10); Tap("lobbyButton"); Settle();
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.False(GameStatesController.isPaused);
 	}
 
 	[Fact]
 	public void Job27_ArrowKeysDriveTheMoverATriggerSendsItsMessageOnceAndLookAtRopeAndForceFollow () {
-		var car = Go("car");
+		var car = Go("car", null);
 		car.tag = "Player";
-		Box(car);
+		SiteScene.Box(car);
 		car.AddComponent<Mover>();
 		var gate = Go("gate", null, 0, 0, 3);
-		Box(gate, trigger: true);
+		SiteScene.Box(gate, trigger: true);
 		var m = gate.AddComponent<MessageOnTriggerEnter>();
 		m.triggerTag = "Player"; m.messageTarget = car; m.message = "Gas";
 		var eye = Go("eye", null, 3, 0, 0);
 		eye.AddComponent<LookAtCube>().target = car.transform;
-		var rope = Go("rope").AddComponent<RopeController>();
+		var rope = Go("rope", null).AddComponent<RopeController>();
 		rope.nodes = new[] { eye, car };
-		var body = Go("body").AddComponent<Rigidbody>();
+		var body = Go("body", null).AddComponent<Rigidbody>();
 		body.gameObject.AddComponent<RigidbodyForceAtStart>().force = 2;
-		Input.SetKey(KeyCode.UpArrow, true); Run(60); Input.SetKey(KeyCode.UpArrow, false);
-		Near(new Vector3(0, 0, 6.1f), car.transform.position);   // 5 a second, and one Gas in the gate
-		Near(new Vector3(-0.4413f, 0, 0.8974f), eye.transform.forward);
+		Key(KeyCode.UpArrow, 24);
+		Near(new Vector3(0, 0, 6.25f), car.transform.position);   // 5 a second, and one Gas in the gate
+		Near(new Vector3(-0.4327f, 0, 0.9015f), eye.transform.forward);
 		Assert.Equal(new[] { eye.transform.position, car.transform.position }, rope.GetComponent<LineRenderer>().positions);
-		Input.SetKey(KeyCode.DownArrow, true); Run(60); Input.SetKey(KeyCode.DownArrow, false);
-		Near(new Vector3(0, 0, 0.1f), car.transform.position);   // back through it: no second Gas
-		Input.SetKey(KeyCode.LeftArrow, true); Run(9);
-		Assert.Equal(351f, car.transform.eulerAngles.y, 1);
+		Key(KeyCode.DownArrow, 24);
+		Near(new Vector3(0, 0, 0.25f), car.transform.position);   // back through it: no second Gas
+		Key(KeyCode.LeftArrow, 4);
+		Assert.Equal(350f, car.transform.eulerAngles.y, 1);
 		Assert.All(new[] { body.velocity.x, body.velocity.y, body.velocity.z }, v => Assert.InRange(v, -2f, 2f));
 		Assert.NotEqual(Vector3.zero, body.velocity);
 		Assert.NotEqual(Vector3.zero, body.angularVelocity);
@@ -324,18 +266,18 @@ public class GameplayTests {
 
 	[Fact]
 	public void Job27_VehicleCameraOrbitsZoomsAndIsPulledInByObstacles () {
-		var car = Go("car");
+		var car = Go("car", null);
 		var cam = Go("camera", car.transform).AddComponent<VehicleCamera>();
 		cam.target = car.transform;
 		cam.mouseButtonOrbit = MOUSE_BUTTON.MOUSE_NUN;
-		Run(1);
+		Frames(1);
 		Near(new Vector3(0, 0, -7), cam.transform.localPosition);
-		Input.SetAxis("Horizontal2", 1); Run(18); Input.SetAxis("Horizontal2", 0);   // 5 degrees a frame
+		Axis("Horizontal2", 1, 18);   // 5 degrees a frame
 		Near(new Vector3(-7, 0, 0), cam.transform.localPosition);
-		Input.SetAxis("Mouse ScrollWheel", 2); Run(1); Input.SetAxis("Mouse ScrollWheel", 0);
+		Axis("Mouse ScrollWheel", 2, 1);
 		Near(new Vector3(-5, 0, 0), cam.transform.localPosition);
-		Box(Go("wall", null, -3)).gameObject.layer = 9;
-		Run(1);
+		SiteScene.Box(Go("wall", null, -3)).gameObject.layer = 9;
+		Frames(1);
 		Near(new Vector3(-2.5f, 0, 0), cam.transform.localPosition);
 	}
 
@@ -343,18 +285,14 @@ public class GameplayTests {
 	public void Job27_WeatherIsAppliedAndItsParticlesFollowTheCurrentVehicle () {
 		var weather = ScriptableObject.CreateInstance<WeatherAsset>();
 		weather.lightIntensity = 0.4f;
-		weather.particleEffect = Prefab();
+		weather.particleEffect = new GameObject("rain");
+		Object.DontDestroyOnLoad(weather.particleEffect);   // an asset
+		Site(1);
 		WeatherController.currentWeather = weather;
-		Light sun = null;
-		Stage(() => {
-			e = Vehicle<ExcavatorVehicle>(5, Prefab());
-			sun = Go("sun").AddComponent<Light>();
-			Go("weather spot").AddComponent<SetToTargetTransform>();
-			Go("weather").AddComponent<WeatherController>();
-		});
-		e.transform.position = new Vector3(5, 0, 7); Run(1);
-		WeatherController.currentWeather = null;
-		Assert.Equal(0.4f, sun.intensity);
-		Near(new Vector3(5, 8, 7), Object.FindObjectOfType<WeatherController>().weatherParticle.transform.position);
+		Application.LoadLevel("simulation");
+		Axis("Vertical", 1, 10);
+		Frames(1);
+		Assert.Equal(0.4f, Live<Light>().intensity);
+		Near(new Vector3(0, 8, 2.5f), Live<WeatherController>().weatherParticle.transform.position);
 	}
 }

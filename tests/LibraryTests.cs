@@ -7,7 +7,7 @@ using DranoRia.StagedComputationKit;
 using DranoRia.VertexShadowCaster;
 using UnityEngine;
 using Xunit;
-using static GameplayScene;
+using static LobbyScene;
 
 public class LibraryTests {
 	public LibraryTests () { TestSetup.Fresh(); }
@@ -15,13 +15,13 @@ public class LibraryTests {
 	static Mesh Verts (params float[] xs) { return new Mesh { vertices = xs.Select(x => new Vector3(x, 0, 0)).ToArray() }; }
 
 	static void Sun (LightType type, float pitch) {
-		var l = Go("light").AddComponent<VertexShadowLightSource>();
+		var l = Go("light", null).AddComponent<VertexShadowLightSource>();
 		l.light.type = type;
 		l.transform.rotation = Quaternion.Euler(pitch, 0, 0);
 	}
 
 	static VertexShadowMeshController Shaded (Mesh mesh) {
-		var c = Go("ground").AddComponent<VertexShadowMeshController>();
+		var c = Go("ground", null).AddComponent<VertexShadowMeshController>();
 		c.GetComponent<MeshFilter>().mesh = mesh;
 		c.shadowFloor = 100;
 		return c;
@@ -35,23 +35,23 @@ public class LibraryTests {
 		Sun(LightType.Directional, 45);   // from above, behind (-z)
 		foreach (var (x, z) in new[] { (0f, 0f), (5f, 0f), (5f, -3f) }) {
 			var caster = Go("caster", null, x, 3, z);
-			Box(caster);
+			SiteScene.Box(caster);
 			caster.AddComponent<VertexShadowCaster>();
 		}
 		Mesh first = Verts(0, 5, 10), second = Verts(5, 10);
 		var c = Shaded(first);
 		StagedComputationAgent.Instance.elementsPerFrame = 4;
-		Run(1);   // 6 rays: 4 this frame
+		Frames(1);   // 6 rays: 4 this frame
 		Assert.True(c.IsBusy);
 		Assert.Empty(first.colors32);
-		Run(1);
+		Frames(1);
 		Assert.False(c.IsBusy);
 		Assert.Equal(new byte[] { 177, 100, 255 }, Greys(first));   // 100 + (2 - hits) * 155 / 2
 		first.colors32 = new Color32[0];
-		Run(2);
+		Frames(2);
 		Assert.Empty(first.colors32);   // an unchanged mesh is not baked again
 		c.GetComponent<MeshFilter>().mesh = second;
-		Run(2);
+		Frames(2);
 		Assert.Equal(new byte[] { 100, 255 }, Greys(second));
 	}
 
@@ -76,10 +76,10 @@ public class LibraryTests {
 		agent.AddJob(a);
 		agent.AddJob(b);
 		agent.RemoveJob(b);
-		Run(1);
+		Frames(1);
 		Assert.Equal(new object[] { 1, 2 }, seen);
 		Assert.Empty(done);
-		Run(3);
+		Frames(3);
 		Assert.Equal(new object[] { 1, 2, 3 }, seen);
 		Assert.Equal(new[] { a }, done);
 	}

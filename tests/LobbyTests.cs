@@ -15,7 +15,6 @@ public abstract class LobbyTest {
 	protected static void Tap (params string[] names) { foreach (string n in names) LobbyScene.Tap(n); }
 	protected static T Find<T> () where T : Object { return Object.FindObjectOfType<T>(); }
 	protected static List<VehicleAsset> Vehicles { get { return GameController.instance.vehicleList; } }
-	protected static void Scene (string name) { Engine.AddScene(name, () => new GameObject(name)); }
 	protected static void Slot (int i, int type, int progress, int materials = 0) {
 		SaveParcelType(i, type);
 		SaveParcelProgress(i, progress);
@@ -141,7 +140,6 @@ public class LobbyTests : LobbyTest {
 
 	[Fact]
 	public void Job08_ContractsOfTheDay () {
-		Scene("simulation small");
 		Sprite photo = lc.taskGuiWindow.taskPrefab.suburbPhotoSprite = new Sprite();
 		Tap("startButton", "contractsButton");
 		List<TaskContainer> t = lc.taskGuiWindow.tempTaskList;
@@ -174,7 +172,6 @@ public class LobbyTests : LobbyTest {
 
 	[Fact]
 	public void Job10_MyParcelPayMaterialsAndStartMission () {
-		Scene("simulation");
 		Slot(0, 1, 1);
 		Tap("startButton", "parcelsButton");
 		BoughtParcelContainer b = lc.parcelGuiWindow.tempBoughtParcelList.Single();
@@ -187,7 +184,7 @@ public class LobbyTests : LobbyTest {
 		Assert.True(b.containerMission.activeSelf && !b.containerMaterials.activeSelf);
 		Tap("missionButton");
 		Assert.Same(GameController.instance.parcelList[1], StageController.currentParcel);
-		Assert.Equal((1, 0, 1), (Application.loadedLevel, StageController.currentParcelId, StageController.currentParcelLevel));
+		Assert.Equal((2, 0, 1), (Application.loadedLevel, StageController.currentParcelId, StageController.currentParcelLevel));
 		Assert.Equal("Move the gravel", StageController.lastTasksInContract.Single().description.Text);
 	}
 
@@ -206,13 +203,12 @@ public class LobbyTests : LobbyTest {
 		Assert.Equal((3400, 3400), (cash, PlayerPrefs.GetInt("cash")));
 	}
 
-	// A gameplay scene's summary window, opened as ObjectivesController opens it (tasks: 0 gravel, 1 digging, 2 lifting).
+	// The site's summary window, opened as ObjectivesController opens it (TestSetup.Tasks).
 	SummaryGuiWindow Summary (ParcelAsset parcel, int level, params int[] tasks) {
+		(StageController.currentParcel, StageController.currentParcelId, StageController.currentParcelLevel) = (parcel, 0, level);
+		StageController.lastTasksInContract = TestSetup.Tasks(tasks);
 		LoadingController.LoadScene("simulation");
 		LobbyScene.Settle();
-		TaskAsset[] all = GameController.instance.concractTemplateList.SelectMany(c => c.availableTasks).Select(a => a.taskAsset).Distinct().ToArray();
-		(StageController.currentParcel, StageController.currentParcelId, StageController.currentParcelLevel) = (parcel, 0, level);
-		StageController.lastTasksInContract = tasks.Select(i => all[i]).ToList();
 		var w = Find<SummaryGuiWindow>();
 		w.OnActivate();
 		LobbyScene.Frames(150);
@@ -221,12 +217,6 @@ public class LobbyTests : LobbyTest {
 
 	[Fact]
 	public void Job12_SummaryAfterContractAndMission () {
-		Engine.AddScene("simulation", () => {
-			var w = new GameObject("summary").AddComponent<SummaryGuiWindow>();
-			LobbyScene.Fill(w);
-			w.activated = false;
-			foreach (Component c in new Component[] { w.cashGainedText, w.currentCashText, w.expGainedText, w.levelUpText.transform }) c.gameObject.AddComponent<Animation>();
-		});
 		Tap("startButton");
 		experience = 50;
 		bonusTaskCashMultiply = 2; // as a contract with the cash bonus left it
@@ -365,7 +355,7 @@ public class LobbyTests : LobbyTest {
 
 	[Fact]
 	public void Job20_LoadingFadesLoadsAndClosesTutorial () {
-		Scene("next");
+		Engine.AddScene("next", () => new GameObject("next"));
 		Tap("startButton"); // the first tutorial is open
 		LoadingController l = LoadingController.instance;
 		LoadingController.LoadScene("next");
@@ -374,7 +364,7 @@ public class LobbyTests : LobbyTest {
 		Assert.True(LoadingController.isLoading && l.loadingGraphics.activeSelf && Application.loadedLevel == 0);
 		Assert.InRange(l.loadingGraphicsTexture.color.a, 0.2f, 0.3f); // fading in
 		LobbyScene.Frames(10);
-		Assert.Equal(1, Application.loadedLevel);
+		Assert.NotEqual(0, Application.loadedLevel);
 		Assert.InRange(l.loadingGraphicsTexture.color.a, 0.1f, 0.45f); // fading back from 0.5
 		LobbyScene.Settle();
 		Assert.False(LoadingController.isLoading || l.loadingGraphics.activeSelf);
@@ -388,9 +378,7 @@ public class LobbyTests : LobbyTest {
 		return g.AddComponent<T>();
 	}
 	static void Mouse (float x, bool down, int frames = 1, float y = -6) {
-		Camera c = Find<InteractiveCamera>().camera;
-		float k = Screen.height / (2 * c.orthographicSize);
-		Input.SetMouse(new Vector3(Screen.width / 2f + x * k, Screen.height / 2f + y * k, 0), down);
+		Input.SetMouse(LobbyScene.ToScreen(new Vector3(x, y, 0)), down);
 		LobbyScene.Frames(frames);
 	}
 	static void Click (float x, int hold = 1, float y = -6) { Mouse(x, true, hold, y); Mouse(x, false, 1, y); }

@@ -12,7 +12,11 @@ using Object = UnityEngine.Object;
 public static class LobbyScene {
 	public const float FrameTime = 0.05f;
 
-	public static void Register () { Engine.AddScene("lobby", Build); }
+	// The lobby, and the site under every scene name the data set's contracts and parcel levels use.
+	public static void Register () {
+		Engine.AddScene("lobby", Build);
+		SiteScene.Register("simulation small", "simulation", "simulation city");
+	}
 
 	// A text in English and German.
 	public static SoLocalizationText L (string en, string de = null) {
@@ -24,15 +28,15 @@ public static class LobbyScene {
 
 	static T So<T> (Action<T> set) where T : ScriptableObject { T o = ScriptableObject.CreateInstance<T>(); set(o); return o; }
 
-	// A child at (x, y) of its parent, or a scene root (parent null). Awake waits till the scene is built.
-	static GameObject Go (string name, Transform parent, float x = 0, float y = 0) {
+	// A child at (x, y, z) of its parent, or a scene root (parent null). Awake waits till the scene is built.
+	public static GameObject Go (string name, Transform parent, float x = 0, float y = 0, float z = 0) {
 		var g = new GameObject(name);
-		if (parent != null) g.transform.parent = parent;
-		g.transform.localPosition = new Vector3(x, y, 0);
+		g.transform.SetParent(parent, false);
+		g.transform.localPosition = new Vector3(x, y, z);
 		return g;
 	}
 
-	static T Add<T> (GameObject g) where T : Component { T c = g.AddComponent<T>(); Fill(c); return c; }
+	internal static T Add<T> (GameObject g) where T : Component { T c = g.AddComponent<T>(); Fill(c); return c; }
 
 	// Gives a component's unset GameObject, engine component and SoLocalizationText fields new
 	// children named after the field (a text holds the field's name), as a scene file would.
@@ -56,7 +60,7 @@ public static class LobbyScene {
 		if (to != null) b.target = to.gameObject;
 		return g;
 	}
-	static GameObject Btn (string name, Component parent, float x, float y, Component to, string msg, float w = 2.8f) {
+	internal static GameObject Btn (string name, Component parent, float x, float y, Component to, string msg, float w = 2.8f) {
 		return Btn(Go(name, parent.transform), x, y, to, msg, w);
 	}
 
@@ -66,8 +70,8 @@ public static class LobbyScene {
 		g.AddComponent<LocalizedStringOnAwake>().localizedText = text;
 	}
 
-	static T Win<T> (string name, bool open = false) where T : GuiWindow {
-		T w = Add<T>(Go(name, null));
+	internal static T Win<T> (string name, bool open = false, float x = 0) where T : GuiWindow {
+		T w = Add<T>(Go(name, null, x));
 		w.activated = open;
 		return w;
 	}
@@ -127,11 +131,7 @@ public static class LobbyScene {
 		game.parcelList.Add(Parcel(1, "Riverside plot", "Flussgrundstück", 2500, 300, Level(500, gravel), Level(900, dig, lift)));
 
 		Add<LoadingController>(Go("loadingController", null));
-		var cam = Go("guiCamera", null).AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = Mathf.Max(12.5f, 20.5f * Screen.height / Screen.width);
-		cam.transform.position = new Vector3(0, 0, -10);
-		cam.gameObject.AddComponent<InteractiveCamera>();
+		GuiCamera(0);
 		Add<WeatherController>(Go("weatherController", null));
 		Add<CityProjectsController>(Go("cityProjectsController", null));
 		Add<ShopItemsSystem>(Go("shopItemsSystem", null)).loadingCollider.SetActive(false);
@@ -213,9 +213,16 @@ public static class LobbyScene {
 		Btn("backButton", upgrades, -16, -6, lc, "OnBackFromUpgradeButtonClick");
 		var uc = upgrades.upgradePrefab = Add<UpgradeContainer>(Go("upgradeContainer", prefabs));
 		uc.confirmText = vc.confirmText;
-		Btn(uc.buyButton, -1.1f, -1, uc, "OnBuyUpgradeButtonClick", 2);
-		Btn(uc.buyCCButton, 1.1f, -1, uc, "OnBuyCCUpgradeButtonClick", 2);
+		// "Owned" lies under the buy buttons and the lock (notAvailable), which hide it while shown.
+		Btn(uc.buyButton, -1.1f, -1, uc, "OnBuyUpgradeButtonClick", 2.2f);
+		Btn(uc.buyCCButton, 1.1f, -1, uc, "OnBuyCCUpgradeButtonClick", 2.2f);
+		uc.priceTextMesh.transform.parent = uc.buyButton.transform;
+		uc.priceCCTextMesh.transform.parent = uc.buyCCButton.transform;
+		uc.purchasedText.transform.localPosition = uc.notAvailable.transform.localPosition = new Vector3(0, -1, 0);
+		uc.notAvailable.AddComponent<BoxCollider>().size = new Vector3(4.4f, 1.2f, 0.2f);
+		uc.notAvailable.SetActive(false);
 		Label(uc.notAvailable.transform, "text", L("Needs the one before", "Braucht das vorige"));
+		uc.lowCLLText.transform.localPosition = new Vector3(0, -2.3f, 0);
 
 		var tasks = lc.taskGuiWindow = Win<TaskGuiWindow>("contractsWindow");
 		tasks.missingReq = L("Machines missing!", "Maschinen fehlen!");
@@ -287,8 +294,16 @@ public static class LobbyScene {
 		Btn("closeParcelCompletedButton", done, 16, -10, done, "OnCloseButtonClick");
 	}
 
+	// The orthographic GUI camera at (x, 0), seeing 44 units across, with the game's InteractiveCamera.
+	internal static void GuiCamera (float x) {
+		var cam = Go("guiCamera", null, x, 0, -10).AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = Mathf.Max(12.5f, 20.5f * Screen.height / Screen.width);
+		cam.gameObject.AddComponent<InteractiveCamera>();
+	}
+
 	// The camera's view of a world point, in pixels.
-	static Vector3 ToScreen (Vector3 w) {
+	public static Vector3 ToScreen (Vector3 w) {
 		Camera c = Object.FindObjectOfType<InteractiveCamera>().camera;
 		float k = Screen.height / (2 * c.orthographicSize);
 		Vector3 d = w - c.transform.position;
@@ -312,42 +327,75 @@ public static class LobbyScene {
 	// Runs frames until window fades and scene loading end.
 	public static void Settle () {
 		Frames(10);
-		for (int i = 0; i < 100 && (InteractiveCamera.busy || LoadingController.isLoading); i++) Frames(1);
+		Idle();
 	}
+	static void Idle () { for (int i = 0; i < 100 && (InteractiveCamera.busy || LoadingController.isLoading); i++) Frames(1); }
 
-	// Taps "name" (or "name:2", the second in view of that name) at its collider's screen point.
-	public static void Tap (string name) {
+	// "name" (or "name:2", the second in view of that name).
+	static Collider Find (string name) {
 		int n = 1, i = name.IndexOf(':');
 		if (i > 0) { n = int.Parse(name.Substring(i + 1)); name = name.Substring(0, i); }
-		Settle();
 		Collider c = Buttons().Where(b => b.name == name).ElementAtOrDefault(n - 1);
 		if (c == null) throw new ArgumentException("no " + name + (n > 1 ? ":" + n : "") + " in view");
-		Vector3 p = ToScreen(c.bounds.center);
+		return c;
+	}
+
+	// Presses the pointer at (dx, dy) from the collider's centre for frames, then lets go for one.
+	static void Push (Collider c, float dx, float dy, int frames) {
+		Vector3 p = ToScreen(c.bounds.center + new Vector3(dx, dy, 0));
 		Input.SetMouse(p, true);
-		Frames(3);
+		Frames(frames);
 		Input.SetMouse(p, false);
 		Frames(1);
+	}
+
+	// Taps "name" at its collider's screen point.
+	public static void Tap (string name) {
+		Settle();
+		Push(Find(name), 0, 0, 3);
 		Settle();
 	}
 
-	public static void Key (KeyCode key) {
+	// Presses on the control "name" at (dx, dy) from its centre for frames (the gas pushed up, the steer to one side).
+	public static void Press (string name, float dx, float dy, int frames) {
+		Idle();
+		Push(Find(name), dx, dy, frames);
+	}
+
+	public static void Key (KeyCode key, int frames = 1) {
 		Settle();
 		Input.SetKey(key, true);
-		Frames(1);
+		Frames(frames);
 		Input.SetKey(key, false);
 		Frames(1);
 		Settle();
 	}
 
+	public static void Axis (string name, float value, int frames) {
+		Input.SetAxis(name, value);
+		Frames(frames);
+		Input.SetAxis(name, 0);
+	}
+
+	// The button lies over the text, which is not its own label.
+	static bool Covers (Collider button, TextMesh text) {
+		Bounds b = button.bounds;
+		Vector3 t = text.transform.position;
+		for (Transform up = text.transform; up != null; up = up.parent) if (up == button.transform) return false;
+		return t.x >= b.min.x && t.x <= b.max.x && t.y >= b.min.y && t.y <= b.max.y;
+	}
+
 	static string Clean (string s) { return Regex.Replace(s ?? "", "<quad[^>]*>", "$").Replace("\n", " / ").Trim(' ', '/'); }
 
-	// The portrait's figures, then each open window in view: its texts and [its buttons].
+	// The portrait's figures (in a site: the machine and objectives), then each open window in
+	// view: its texts, but those an active button lies over that are not its own, and [its buttons].
 	public static string Describe () {
 		var p = Object.FindObjectOfType<PortraitGuiWindow>();
-		var sb = new StringBuilder("portrait: " + p.levelCounter.text + " | cash " + p.cashCounter.text + " | CC " + p.ccCounter.text + " | " + p.expCounter.text + "\n");
+		var sb = new StringBuilder(p == null ? SiteScene.Describe() : "portrait: " + p.levelCounter.text + " | cash " + p.cashCounter.text + " | CC " + p.ccCounter.text + " | " + p.expCounter.text + "\n");
 		foreach (GuiWindow w in Object.FindObjectsOfType<GuiWindow>().Where(w => w.activated && Shown(w) && !(w is PortraitGuiWindow)).OrderBy(w => w.name)) {
-			string texts = string.Join(" | ", InView(w.GetComponentsInChildren<TextMesh>()).Select(t => Clean(t.text)).Where(s => s != ""));
-			string buttons = string.Join(" ", InView(w.GetComponentsInChildren<Collider>().Where(c => c.enabled)).Select(c => c.name));
+			List<Collider> on = InView(w.GetComponentsInChildren<Collider>().Where(c => c.enabled)).ToList();
+			string texts = string.Join(" | ", InView(w.GetComponentsInChildren<TextMesh>()).Where(t => !on.Any(b => Covers(b, t))).Select(t => Clean(t.text)).Where(s => s != ""));
+			string buttons = string.Join(" ", on.Select(c => c.name));
 			sb.Append((w.name + ": " + texts).TrimEnd() + (buttons == "" ? "" : " [" + buttons + "]") + "\n");
 		}
 		return sb.ToString().TrimEnd();

@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public static void AddScene (string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 
 		// One frame: time, input edges, pending Starts, FixedUpdate, triggers, Update, coroutines,
-		// LateUpdate, then the frame's destroys and a level load asked for during it.
+		// animation events, LateUpdate, then the frame's destroys and a level load asked for during it.
 		public static void Frame (float deltaTime) {
 			inFrame = true;
 			Time.deltaTime = deltaTime;
@@ -39,6 +39,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Live()) { Begin(b); Call(b, "Update"); }
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.frame < Time.frameCount && Time.time >= c.until && (c.wait == null || c.wait.done)) Step(c);
+			Animation.Tick();
 			foreach (MonoBehaviour b in Live()) { Begin(b); Call(b, "LateUpdate"); }
 			inFrame = false;
 			foreach (Object o in pendingDestroy.ToArray()) DestroyNow(o);
@@ -50,7 +51,7 @@ namespace UnityEngine {
 		// PlayerPrefs and input. Time runs on, as the game keeps times in statics.
 		public static void Reset () {
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
-			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); scenes.Clear(); openedURLs.Clear();
+			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); Animation.running.Clear(); scenes.Clear(); openedURLs.Clear();
 			pendingLevel = null; building = null; inFrame = quit = false;
 			Physics.Clear(); Input.Clear(); PlayerPrefs.DeleteAll();
 			Time.deltaTime = Time.timeSinceLevelLoad = 0;

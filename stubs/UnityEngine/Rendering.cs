@@ -65,12 +65,47 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component { public float emissionRate; }
 
+	public sealed class AnimationEvent {
+		public float time;
+		public string functionName;
+	}
+	public class AnimationClip : Object {
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		public void AddEvent (AnimationEvent evt) { events.Add(evt); events.Sort((a, b) => a.time.CompareTo(b.time)); }
+	}
+
+	// Play(name) sends each of the clip's events, when its time has passed, to this GameObject's
+	// behaviours; the clip ends after its last event. Without such a clip it plays on.
 	public class Animation : Behaviour {
+		internal static readonly List<Animation> running = new List<Animation>();
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		string playing;
+		float start;
+		int sent;
 		public bool isPlaying { get { return playing != null; } }
 		public bool IsPlaying (string name) { return playing == name; }
+		public void AddClip (AnimationClip clip, string newName) { clips[newName] = clip; }
 		public bool Play () { return Play(""); }
-		public bool Play (string animation) { playing = animation; return true; }
+		public bool Play (string animation) {
+			playing = animation;
+			start = Time.time;
+			sent = 0;
+			if (clips.ContainsKey(animation) && !running.Contains(this)) running.Add(this);
+			return true;
+		}
+
+		// Called by the frame loop after Update.
+		internal static void Tick () {
+			foreach (Animation a in running.ToArray()) {
+				string name = a.playing;
+				AnimationClip clip;
+				if (!a || name == null || !a.clips.TryGetValue(name, out clip)) { running.Remove(a); continue; }
+				if (!a.gameObject.activeInHierarchy) continue;
+				while (a.playing == name && a.sent < clip.events.Count && clip.events[a.sent].time <= Time.time - a.start)
+					a.gameObject.SendMessage(clip.events[a.sent++].functionName);
+				if (a.playing == name && a.sent == clip.events.Count) { a.playing = null; running.Remove(a); }
+			}
+		}
 	}
 
 	public class AudioClip : Object {}

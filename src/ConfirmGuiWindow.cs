@@ -18,8 +18,4 @@ public class ConfirmGuiWindow : GuiWindow {
 		OnDeactivateFast();
 		target.SendMessage(method);
 	}
-
-	public void OnNoButtonClick () {
-		OnDeactivateFast();
-	}
 }

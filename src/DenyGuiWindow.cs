@@ -5,8 +5,4 @@ public class DenyGuiWindow : GuiWindow {
 	public void OnDeny () {
 		OnActivate();
 	}
-
-	public void OnOkButtonClick () {
-		OnDeactivateFast();
-	}
 }

@@ -1,8 +1,5 @@
 using UnityEngine;
 
+// Opened by LobbyController when a parcel is finished.
 public class ParcelCompletedGuiWindow : GuiWindow {
-
-	public void OnCloseButtonClick () {
-		OnDeactivateFast();
-	}
 }

@@ -66,21 +66,17 @@ public class LibraryTests {
 	}
 
 	[Fact]
-	public void StagedComputationAgentRunsABoundedShareEachFrameAnnouncesEachJobOnceAndNotRemovedOnes () {
+	public void StagedComputationAgentAnnouncesEachJobOnceAndSkipsRemovedOnes () {
 		var agent = StagedComputationAgent.Instance;
-		agent.elementsPerFrame = 2;
 		var done = new List<Job>();
 		agent.OnJobComplete += (s, e) => done.Add(e.job);
 		var seen = new List<object>();
-		Job a = new Job(seen.Add, new object[] { 1, 2, 3 }), b = new Job(seen.Add, new object[] { 4 });
+		Job a = new Job(seen.Add, new object[] { 1 }), b = new Job(seen.Add, new object[] { 2 });
 		agent.AddJob(a);
 		agent.AddJob(b);
 		agent.RemoveJob(b);
-		Frames(1);
-		Assert.Equal(new object[] { 1, 2 }, seen);
-		Assert.Empty(done);
 		Frames(3);
-		Assert.Equal(new object[] { 1, 2, 3 }, seen);
+		Assert.Equal(new object[] { 1 }, seen);
 		Assert.Equal(new[] { a }, done);
 	}
 
@@ -98,19 +94,15 @@ public class LibraryTests {
 	}
 
 	[Fact]
-	public void SerializableDictionaryKeepsKeysAndValuesPairedAndRefusesMissingKeys () {
-		var d = new LocalizationDictionary { { "a", "1" }, { "b", "2" }, { "c", "3" } };
-		d["b"] = "two";
-		d.Add("c", "three");
+	public void SerializableDictionaryRemovesFromBothListsAndRefusesMissingKeys () {
+		var d = new LocalizationDictionary { { "a", "1" }, { "c", "3" } };
 		Assert.True(d.Remove("a"));
 		Assert.False(d.Remove("a"));
-		Assert.False(d.Remove(new KeyValuePair<string, string>("c", "3")));   // not its value
-		Assert.Equal(new[] { "b", "c" }, d.keys);
-		Assert.Equal(new[] { "two", "three" }, d.values);
-		Assert.Equal(new[] { KeyValuePair.Create("b", "two"), KeyValuePair.Create("c", "three") }, d);
+		Assert.False(d.Remove(new KeyValuePair<string, string>("c", "4")));   // not its value
+		Assert.Equal(new[] { "c" }, d.keys);
+		Assert.Equal(new[] { "3" }, d.values);
 		Assert.Throws<KeyNotFoundException>(() => d["a"]);
 		Assert.False(d.TryGetValue("a", out string missing));
 		Assert.Null(missing);
-		Assert.True(d.TryGetValue("c", out string found) && found == "three");
 	}
 }

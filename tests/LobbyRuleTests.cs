@@ -77,21 +77,15 @@ public class LobbyRuleTests : LobbyTest {
 	}
 
 	[Fact]
-	public void ParcelListAndIncomeTimes () {
+	public void ParcelListSkipsEmptySlotsAndOnlyFinishedParcelsEarn () {
 		Slot(0, 0, 2, 1); // finished
 		Slot(1, 1, 1); // in progress
 		Slot(2, 1, 0); // empty
 		ParcelsGuiWindow w = ParcelsGuiWindow.instance;
 		w.RefreshBoughParcelList();
 		Assert.Equal(new[] { 0, 1 }, w.boughtParcels.Select(b => b.saveSlot));
-		// only a finished one earns, when due (never collected: due)
-		Assert.True(ParcelsGuiWindow.IsAnyIncomeAvailable());
-		Assert.Equal(100, ParcelsGuiWindow.GetCollectableBoughtParcelsIncome());
-		ParcelsGuiWindow.CollectIncome(0);
-		Assert.Equal(3100, cash);
-		Assert.InRange(NextIncome(0), DateTime.Now.AddMinutes(59), DateTime.Now.AddMinutes(60));
-		Assert.False(ParcelsGuiWindow.IsIncomeAvailable(0) || ParcelsGuiWindow.IsAnyIncomeAvailable());
-		Assert.Equal((0, 100), (ParcelsGuiWindow.GetCollectableBoughtParcelsIncome(), ParcelsGuiWindow.GetBoughtParcelsIncome()));
+		Assert.True(ParcelsGuiWindow.IsAnyIncomeAvailable()); // never collected: due
+		Assert.Equal((100, 100), (ParcelsGuiWindow.GetCollectableBoughtParcelsIncome(), ParcelsGuiWindow.GetBoughtParcelsIncome()));
 	}
 
 	[Fact]

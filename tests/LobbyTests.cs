@@ -341,7 +341,6 @@ public class LobbyTests : LobbyTest {
 		Console.SetOut(log);
 		var asked = new List<int>();
 		try {
-			Engine.Frame(601); // past an ad of an earlier test
 			foreach (int d in new[] { 2, 3, 3, -1 }) {
 				if (d < 0) Engine.Frame(600); else day = d;
 				Load();

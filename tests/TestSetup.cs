@@ -1,6 +1,7 @@
 // Tests share the engine and the game's statics, so they run one at a time from a fresh engine.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,7 @@ public static class TestSetup {
 		GameController.bonusTaskCashMultiply = GameController.bonusTaskExpMultiply = 1;
 		GoogleIAB.testPurchasesPaid = false;
 		WeatherController.currentWeather = null;
+		typeof(GoogleMobileAdsScript).GetField("lastAdTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f); // no ad asked yet
 	}
 
 	// Tasks of the example's data set: 0 gravel (the loader's), 1 digging (the excavator's), 2 lifting (the crane's).

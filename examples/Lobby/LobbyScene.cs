@@ -275,10 +275,10 @@ public static class LobbyScene {
 		// Dialogs on the right, summaries at the bottom right.
 		var confirm = lc.confirmGuiWindow = Win<ConfirmGuiWindow>("confirmWindow");
 		Btn("yesButton", confirm, 12, 4, confirm, "OnYesButtonClick");
-		Btn("noButton", confirm, 17, 4, confirm, "OnNoButtonClick");
+		Btn("noButton", confirm, 17, 4, lc, "OnNoButtonClick");
 		var deny = lc.denyGuiWindow = Win<DenyGuiWindow>("denyWindow");
 		Label(deny, "text", L("Not enough cash", "Nicht genug Geld"));
-		Btn("okButton", deny, 14.5f, 0, deny, "OnOkButtonClick");
+		Btn("okButton", deny, 14.5f, 0, deny, "OnDeactivateFast");
 		var coins = Win<GetCoinsGuiWindow>("getCoinsWindow");
 		Label(coins, "text", L("Get CC", "CC kaufen"));
 		for (int i = 1; i <= 4; i++) Btn("pack" + i + "Button", coins, 7.8f + 2.7f * i, -3, coins, "OnPack" + i + "ButtonClick", 2.5f);
@@ -291,7 +291,7 @@ public static class LobbyScene {
 		Btn("closeLevelUpButton", level, 10, -10, level, "OnDeactivate");
 		var done = lc.parcelCompletedGuiWindow = Win<ParcelCompletedGuiWindow>("parcelCompletedWindow");
 		Label(done, "text", L("Parcel completed!", "Grundstück fertig!"));
-		Btn("closeParcelCompletedButton", done, 16, -10, done, "OnCloseButtonClick");
+		Btn("closeParcelCompletedButton", done, 16, -10, done, "OnDeactivateFast");
 	}
 
 	// The orthographic GUI camera at (x, 0), seeing 44 units across, with the game's InteractiveCamera.

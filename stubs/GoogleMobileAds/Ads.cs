@@ -32,9 +32,8 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class InterstitialAd : AdEvents {
-		IInAppPurchaseHandler purchaseHandler;
 		public InterstitialAd (string adUnitId) {}
-		public void SetInAppPurchaseHandler (IInAppPurchaseHandler handler) { purchaseHandler = handler; }
+		public void SetInAppPurchaseHandler (IInAppPurchaseHandler handler) {}
 		public bool IsLoaded () { return false; }
 		public void Show () {}
 	}

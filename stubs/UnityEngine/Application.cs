@@ -30,15 +30,12 @@ namespace UnityEngine {
 		public static void SetInt (string key, int value) { prefs[key] = value; }
 		public static void SetFloat (string key, float value) { prefs[key] = value; }
 		public static void SetString (string key, string value) { prefs[key] = value; }
-		public static bool HasKey (string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey (string key) { prefs.Remove(key); }
 		public static void DeleteAll () { prefs.Clear(); }
 		public static void Save () {}
 	}
 
 	public static class Debug {
 		public static void Log (object message) { System.Console.WriteLine(message); }
-		public static void LogError (object message) { System.Console.WriteLine(message); }
 		public static void DrawRay (Vector3 start, Vector3 dir) {}
 	}
 }

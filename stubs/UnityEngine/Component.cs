@@ -20,8 +20,6 @@ namespace UnityEngine {
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public class Behaviour : Component {
@@ -48,7 +46,6 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine (string methodName) {
 			return StartCoroutine((IEnumerator)Engine.Invoke(this, Engine.Find(GetType(), methodName, null), null));
 		}
-		public void StopAllCoroutines () { Engine.coroutines.RemoveAll(c => c.owner == this && (c.done = true)); }
 		public static void print (object message) { Debug.Log(message); }
 	}
 
@@ -86,7 +83,6 @@ namespace UnityEngine {
 			Vector3 ps = p != null ? p.lossyScale : Vector3.one;
 			ls = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
 		}
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children[index]; }
 		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 

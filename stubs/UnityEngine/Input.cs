@@ -37,7 +37,6 @@ namespace UnityEngine {
 		}
 
 		public static bool GetKey (KeyCode key) { return now.Contains(key); }
-		public static bool GetKeyDown (KeyCode key) { return now.Contains(key) && !before.Contains(key); }
 		public static bool GetKeyUp (KeyCode key) { return !now.Contains(key) && before.Contains(key); }
 		public static bool GetMouseButton (int button) { return button == 0 && mouseNow; }
 		public static bool GetMouseButtonDown (int button) { return button == 0 && mouseNow && !mouseBefore; }

@@ -83,7 +83,6 @@ namespace UnityEngine {
 		float start;
 		int sent;
 		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying (string name) { return playing == name; }
 		public void AddClip (AnimationClip clip, string newName) { clips[newName] = clip; }
 		public bool Play () { return Play(""); }
 		public bool Play (string animation) {
@@ -111,8 +110,6 @@ namespace UnityEngine {
 	public class AudioClip : Object {}
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play () { isPlaying = true; }
 		public void PlayOneShot (AudioClip clip) { isPlaying = true; }

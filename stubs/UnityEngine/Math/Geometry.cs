@@ -30,20 +30,6 @@ namespace UnityEngine {
 			b = new Vector3(Math.Max(b.x, p.x), Math.Max(b.y, p.y), Math.Max(b.z, p.z));
 			center = (a + b) * 0.5f; extents = (b - a) * 0.5f;
 		}
-		// Slab test; distance is where the ray enters (0 when it starts inside).
-		public bool IntersectRay (Ray ray, out float distance) {
-			float tmin = 0, tmax = float.PositiveInfinity;
-			Vector3 a = min, b = max, o = ray.origin, d = ray.direction;
-			distance = 0;
-			for (int i = 0; i < 3; i++) {
-				if (Math.Abs(d[i]) < 1e-12f) { if (o[i] < a[i] || o[i] > b[i]) return false; continue; }
-				float t1 = (a[i] - o[i]) / d[i], t2 = (b[i] - o[i]) / d[i];
-				tmin = Math.Max(tmin, Math.Min(t1, t2)); tmax = Math.Min(tmax, Math.Max(t1, t2));
-				if (tmin > tmax) return false;
-			}
-			distance = tmin;
-			return true;
-		}
 	}
 
 	public struct Keyframe {

@@ -8,26 +8,19 @@ namespace UnityEngine {
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static float Abs (float f) { return Math.Abs(f); }
-		public static int Abs (int i) { return Math.Abs(i); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
-		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static int Max (int a, int b) { return a > b ? a : b; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp(v, 0, 1); }
-		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Pow (float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sqrt (float f) { return (float)Math.Sqrt(f); }
 		public static float Sin (float f) { return (float)Math.Sin(f); }
 		public static float Cos (float f) { return (float)Math.Cos(f); }
-		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
 		public static float Round (float f) { return (float)Math.Round(f); }
 		public static int RoundToInt (float f) { return (int)Math.Round(f); }
 		public static int CeilToInt (float f) { return (int)Math.Ceiling(f); }
-		public static int FloorToInt (float f) { return (int)Math.Floor(f); }
 		public static float Repeat (float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
-		public static bool Approximately (float a, float b) { return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8); }
 
 		// Critically damped spring towards target over about smoothTime seconds, one frame of Time.deltaTime.
 		public static float SmoothDamp (float current, float target, ref float currentVelocity, float smoothTime) {

@@ -27,10 +27,6 @@ namespace UnityEngine {
 		}
 		static float Deg (float r) { return Mathf.Repeat(r * Mathf.Rad2Deg, 360); }
 
-		public static Quaternion AngleAxis (float angle, Vector3 axis) {
-			return new Quaternion(N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis.ToNumerics()), angle * Mathf.Deg2Rad));
-		}
-		public static Quaternion LookRotation (Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation (Vector3 forward, Vector3 upwards) {
 			Vector3 f = forward.normalized;
 			if (f == Vector3.zero) return identity;
@@ -41,8 +37,6 @@ namespace UnityEngine {
 			return new Quaternion(N.Quaternion.Normalize(N.Quaternion.CreateFromRotationMatrix(new N.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1))));
 		}
 		public static Quaternion Inverse (Quaternion q) { return new Quaternion(N.Quaternion.Inverse(q.ToNumerics())); }
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) { return new Quaternion(N.Quaternion.Slerp(a.ToNumerics(), b.ToNumerics(), Mathf.Clamp01(t))); }
-		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) { return new Quaternion(N.Quaternion.Lerp(a.ToNumerics(), b.ToNumerics(), Mathf.Clamp01(t))); }
 
 		// a * b: b applied first, then a.
 		public static Quaternion operator * (Quaternion a, Quaternion b) { return new Quaternion(a.ToNumerics() * b.ToNumerics()); }
@@ -58,13 +52,7 @@ namespace UnityEngine {
 		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s) {
 			return new Matrix4x4(N.Matrix4x4.CreateScale(s.ToNumerics()) * N.Matrix4x4.CreateFromQuaternion(q.ToNumerics()) * N.Matrix4x4.CreateTranslation(pos.ToNumerics()));
 		}
-		public Matrix4x4 inverse { get { N.Matrix4x4 i; N.Matrix4x4.Invert(m, out i); return new Matrix4x4(i); } }
 		public static Matrix4x4 operator * (Matrix4x4 a, Matrix4x4 b) { return new Matrix4x4(b.m * a.m); }
 		public Vector3 MultiplyPoint3x4 (Vector3 p) { return new Vector3(N.Vector3.Transform(p.ToNumerics(), m)); }
-		public Vector3 MultiplyVector (Vector3 v) { return new Vector3(N.Vector3.TransformNormal(v.ToNumerics(), m)); }
-		public Vector3 MultiplyPoint (Vector3 p) {
-			N.Vector4 r = N.Vector4.Transform(new N.Vector4(p.ToNumerics(), 1), m);
-			return new Vector3(r.X / r.W, r.Y / r.W, r.Z / r.W);
-		}
 	}
 }

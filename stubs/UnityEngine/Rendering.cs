@@ -71,7 +71,7 @@ namespace UnityEngine {
 	}
 	public class AnimationClip : Object {
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
-		public void AddEvent (AnimationEvent evt) { events.Add(evt); events.Sort((a, b) => a.time.CompareTo(b.time)); }
+		public void AddEvent (AnimationEvent evt) { events.Insert(events.FindLastIndex(e => e.time <= evt.time) + 1, evt); }
 	}
 
 	// Play(name) sends each of the clip's events, when its time has passed, to this GameObject's

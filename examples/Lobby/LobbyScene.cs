@@ -40,7 +40,7 @@ public static class LobbyScene {
 
 	// Gives a component's unset GameObject, engine component and SoLocalizationText fields new
 	// children named after the field (a text holds the field's name), as a scene file would.
-	public static void Fill (Component c) {
+	static void Fill (Component c) {
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			Type t = f.FieldType;
 			if (f.GetValue(c) as Object != null) continue;

@@ -198,18 +198,13 @@ public class GameplayTests {
 
 	[Fact]
 	public void Job25_EngineHydraulicsAndShovelUpgradesApplyTheBestOwnedPart () {
-		var parts = new List<VehicleUpgrade.UpgradeEntry>();
-		foreach (float p in new[] { 1.2f, 1.5f, 2f }) {
-			var a = ScriptableObject.CreateInstance<PartUpgradeAsset>();
-			a.upgradeFirstParameter = p;
-			a.isPurchased = p < 2;
-			parts.Add(new VehicleUpgrade.UpgradeEntry { upgradeAsset = a });
-		}
-		var e = (ExcavatorVehicle)Site(1);
-		foreach (Type t in new[] { typeof(EngineVehicleUpgrade), typeof(ExcavatorHydraulicsVehicleUpgrade), typeof(ExcavatorShovelVehicleUpgrade) })
-			((VehicleUpgrade)e.gameObject.AddComponent(t)).upgradeEntries = parts;
+		Site(0, 1);
+		List<VehicleAsset> v = GameController.instance.vehicleList;
+		v[0].upgradeList[0].isPurchased = v[1].upgradeList[0].isPurchased = v[1].upgradeList[1].isPurchased = true;   // Engine I, not II
+		Application.LoadLevel("simulation");
 		Frames(1);
-		Assert.Equal(new[] { 1.5f, 1.5f, 1.5f }, new[] { e.speedUpgradeModifier, e.hydraulicsSpeedModifier, e.GetComponent<ExcavatorDiggingController>().shovelSize });
+		var e = Live<ExcavatorVehicle>();
+		Assert.Equal(new[] { 1.2f, 1f, 1.5f, 0.5f }, new[] { Live<FrontEndVehicle>().speedUpgradeModifier, e.speedUpgradeModifier, e.hydraulicsSpeedModifier, e.GetComponent<ExcavatorDiggingController>().shovelSize });
 	}
 
 	[Fact]
@@ -219,6 +214,7 @@ public class GameplayTests {
 		Assert.Equal(new[] { "0/1", "0/2" }, Counters(ObjectivesController.GetObjectivesProgress().Select(o => o.objectiveContainer)));
 		Live<DemolishObject>().SendMessage("DamageObject", 1000f);
 		Tap("tasksButton"); Frames(10);
+		Tap("tasksButton"); Frames(10);   // the open window's panel takes it
 		var pause = Live<PauseGuiWindow>();
 		Assert.True(GameStatesController.isPaused);
 		Assert.Equal(new[] { "0/1", "1/2" }, Counters(pause.tempObjList));
@@ -283,16 +279,11 @@ public class GameplayTests {
 
 	[Fact]
 	public void Job27_WeatherIsAppliedAndItsParticlesFollowTheCurrentVehicle () {
-		var weather = ScriptableObject.CreateInstance<WeatherAsset>();
-		weather.lightIntensity = 0.4f;
-		weather.particleEffect = new GameObject("rain");
-		Object.DontDestroyOnLoad(weather.particleEffect);   // an asset
+		PlayerPrefs.SetInt("day", 2);   // rain: its template outlives the lobby
 		Site(1);
-		WeatherController.currentWeather = weather;
-		Application.LoadLevel("simulation");
 		Axis("Vertical", 1, 10);
 		Frames(1);
-		Assert.Equal(0.4f, Live<Light>().intensity);
+		Assert.Equal(0.6f, Live<Light>().intensity);
 		Near(new Vector3(0, 8, 2.5f), Live<WeatherController>().weatherParticle.transform.position);
 	}
 }

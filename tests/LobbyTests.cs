@@ -98,9 +98,11 @@ public class LobbyTests : LobbyTest {
 		Tap("yesButton");
 		Assert.Equal((1500, true, 1), (cash, Vehicles[1].isPurchased, PlayerPrefs.GetInt("vehicle 1 purchased")));
 		Assert.Equal(1500, PlayerPrefs.GetInt("cash")); // saved with the purchase
+		Load();   // the buy effect outlives the first lobby
 		cc = 100;
-		Tap("buyForCCButton", "yesButton"); // the crane's, level 3 is no bar for CC
+		Tap("machinesButton", "buyForCCButton", "yesButton"); // the crane's, level 3 is no bar for CC
 		Assert.Equal((20, true, 1, 20), (cc, Vehicles[2].isPurchased, PlayerPrefs.GetInt("vehicle 2 purchased"), PlayerPrefs.GetInt("cc")));
+		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "buyEffect(Clone)");
 	}
 
 	[Fact]

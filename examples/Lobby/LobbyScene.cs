@@ -89,8 +89,8 @@ public static class LobbyScene {
 	static VehicleAsset Vehicle (int id, string en, string de, int price, int cc, int level, GameObject effect, params PartUpgradeAsset[] parts) {
 		return So<VehicleAsset>(v => { v.id = id; v.vehicleName = L(en, de); v.price = price; v.CCprice = cc; v.CCrepairCost = 5; v.requiredCCLevel = level; v.particleBuyEffect = effect; v.upgradeList.AddRange(parts); });
 	}
-	static PartUpgradeAsset Part (string en, string de, int price, int cc, int level, PartUpgradeAsset before) {
-		return So<PartUpgradeAsset>(p => { p.partName = L(en, de); p.description = L("More power", "Mehr Leistung"); p.price = price; p.CCprice = cc; p.requiredCCLevel = level; p.preRequiredUpgrade = before; });
+	static PartUpgradeAsset Part (string en, string de, SoLocalizationText about, int price, int cc, int level, PartUpgradeAsset before, float parameter) {
+		return So<PartUpgradeAsset>(p => { p.partName = L(en, de); p.description = about; p.price = price; p.CCprice = cc; p.requiredCCLevel = level; p.preRequiredUpgrade = before; p.upgradeFirstParameter = parameter; });
 	}
 	static TaskAsset Task (string en, string de, int reward, int exp, VehicleAsset v, SoLocalizationText material) {
 		return So<TaskAsset>(t => { t.description = L(en, de); t.reward = reward; t.exp = exp; t.requiredVehicle = v; t.requiredMaterial.Add(material); });
@@ -107,6 +107,10 @@ public static class LobbyScene {
 		return So<ParcelAsset>(p => { p.id = id; p.parcelName = L(en, de); p.parcelPrice = price; p.parcelProfitPerTurn = profit; p.incomeTimeMinutesDelay = 60; p.parcelCashAward = 2 * price; p.parcelExperienceAward = 100; p.parcelProgressLevel.AddRange(levels); });
 	}
 
+	// The templates the data set's assets refer to: prefab assets, made once for the run and kept
+	// across scene loads, inactive.
+	static GameObject buyEffect, rain;
+
 	// Screen layout (world units, camera at the origin): top row portrait (left), tutorial, weather
 	// (right); middle the start, lobby or one list window (x < 8; lists from x -16 at steps of 5 or 7,
 	// their back buttons below at y -6) and confirm, deny, shop (x > 9); bottom row options (left)
@@ -115,10 +119,19 @@ public static class LobbyScene {
 		Transform prefabs = new GameObject("prefabs").transform; // inactive: templates to clone
 		prefabs.gameObject.SetActive(false);
 
-		GameObject effect = Go("buyEffect", prefabs);
-		PartUpgradeAsset engine1 = Part("Engine I", "Motor I", 300, 8, 1, null);
-		VehicleAsset loader = Vehicle(0, "Front loader", "Radlader", 0, 0, 1, effect, engine1, Part("Engine II", "Motor II", 900, 20, 2, engine1)),
-			digger = Vehicle(1, "Excavator", "Bagger", 1500, 30, 1, effect), crane = Vehicle(2, "Crane", "Kran", 4000, 80, 3, effect);
+		if (!buyEffect) {
+			Transform assets = new GameObject("assets").transform;
+			assets.gameObject.SetActive(false);
+			Object.DontDestroyOnLoad(assets);
+			(buyEffect, rain) = (Go("buyEffect", assets), Go("rain", assets));
+		}
+		// A part's parameter: the engine's speed factor; the excavator's hydraulics speed factor, then its shovel size.
+		SoLocalizationText power = L("More power", "Mehr Leistung");
+		PartUpgradeAsset engine1 = Part("Engine I", "Motor I", power, 300, 8, 1, null, 1.2f);
+		VehicleAsset loader = Vehicle(0, "Front loader", "Radlader", 0, 0, 1, buyEffect, engine1, Part("Engine II", "Motor II", power, 900, 20, 2, engine1, 1.5f)),
+			digger = Vehicle(1, "Excavator", "Bagger", 1500, 30, 1, buyEffect, Part("Hydraulics", "Hydraulik", power, 400, 10, 1, null, 1.5f),
+				Part("Big shovel", "Große Schaufel", L("Digs twice as much", "Gräbt doppelt so viel"), 600, 15, 1, null, 0.5f)),
+			crane = Vehicle(2, "Crane", "Kran", 4000, 80, 3, buyEffect);
 		loader.isPurchasedAtStart = true;
 		TaskAsset gravel = Task("Move the gravel", "Kies umladen", 200, 30, loader, L("Gravel", "Kies")),
 			dig = Task("Dig the foundation", "Fundament ausheben", 400, 60, digger, L("Concrete", "Beton")),
@@ -158,7 +171,7 @@ public static class LobbyScene {
 		lc.weatherGuiWindow = weather;
 		weather.dayText = L("Day", "Tag");
 		weather.weatherList.Add(So<WeatherAsset>(w => w.weatherName = L("Sunny", "Sonnig")));
-		weather.weatherList.Add(So<WeatherAsset>(w => { w.weatherName = L("Rain", "Regen"); w.lightIntensity = 0.6f; w.particleEffect = Go("rain", prefabs); }));
+		weather.weatherList.Add(So<WeatherAsset>(w => { w.weatherName = L("Rain", "Regen"); w.lightIntensity = 0.6f; w.particleEffect = rain; }));
 
 		var tut = Win<TutorialGuiWindow>("tutorialWindow");
 		GameObject mask = Go("tutorialMask", tut.transform);
@@ -377,12 +390,12 @@ public static class LobbyScene {
 		Input.SetAxis(name, 0);
 	}
 
-	// The button lies over the text, which is not its own label.
+	// The button lies over the text (in front of it), which is not its own label.
 	static bool Covers (Collider button, TextMesh text) {
 		Bounds b = button.bounds;
 		Vector3 t = text.transform.position;
 		for (Transform up = text.transform; up != null; up = up.parent) if (up == button.transform) return false;
-		return t.x >= b.min.x && t.x <= b.max.x && t.y >= b.min.y && t.y <= b.max.y;
+		return t.x >= b.min.x && t.x <= b.max.x && t.y >= b.min.y && t.y <= b.max.y && t.z >= b.min.z;
 	}
 
 	static string Clean (string s) { return Regex.Replace(s ?? "", "<quad[^>]*>", "$").Replace("\n", " / ").Trim(' ', '/'); }

@@ -39,7 +39,10 @@ public static class SiteScene {
 		objectives.objectiveSpot = Go("objectives", null, GuiX - 20, 10);
 		Box(Go("tasksButton", null, GuiX + 19, 10), 3, 2, 0.2f).gameObject.AddComponent<InteractiveGuiObjectButtonClickTaskContainer>();
 
+		// The pause window lies over the HUD: its panel, behind its buttons, takes the taps on what is under it.
 		var pause = gui.pauseGuiWindow = Win<PauseGuiWindow>("pauseWindow", false, GuiX);
+		pause.transform.localPosition = new Vector3(GuiX, 0, -1);
+		Box(Go("panel", pause.transform, 0, 0, 0.5f), 44, 26, 0.2f);
 		pause.objectivePrefab = item;
 		pause.objectiveSpot.transform.localPosition = new Vector3(-8, 4, 0);
 		Btn("resumeButton", pause, -4, -4, gui, "OnResumeButtonClick");
@@ -90,6 +93,11 @@ public static class SiteScene {
 		return g.AddComponent<T>();
 	}
 
+	// The machine's upgrade components, as its prefab carries them, with these of its parts (weakest first).
+	static void Upgrades<T> (ControllableVehicle v, IEnumerable<PartUpgradeAsset> parts) where T : VehicleUpgrade {
+		v.gameObject.AddComponent<T>().upgradeEntries = parts.Select(p => new VehicleUpgrade.UpgradeEntry { upgradeAsset = p }).ToList();
+	}
+
 	// The gas (forward only: the lower half is idle) for the machines that drive.
 	static void Gas (ControllableVehicle v) {
 		var gas = Control<InteractiveGuiObjectGas>(v, "gas", -14);
@@ -113,6 +121,7 @@ public static class SiteScene {
 		var v = Rig<FrontEndVehicle>(task, "loader", -15, prefabs);
 		Box(v.gameObject, 2, 2, 3).center = new Vector3(0, 1, 0);
 		v.loadSize = 0.25f;
+		Upgrades<EngineVehicleUpgrade>(v, task.requiredVehicle.upgradeList);
 		Gas(v);
 		Control<InteractiveGuiObjectButtonFrontLoader>(v, "loadButton", -3);
 		Control<InteractiveGuiObjectButton0>(v, "unloadButton", 3).buttonFunction = InteractiveGuiObjectButton0.ButtonFunctions.Button1;
@@ -139,6 +148,9 @@ public static class SiteScene {
 		Clip(clips, "Dig", (0.3f, "FillShovel"));
 		Clip(clips, "Drop", (0.1f, "EmptyShovelStart"), (0.3f, "EmptyShovelEnd"), (0.4f, "DroppingAnimationEnd"));
 		Clip(clips, "Demolish", (0.4f, "DemolishingAnimationEnd"));
+		// The data set lists the excavator's hydraulics part, then its shovel part.
+		Upgrades<ExcavatorHydraulicsVehicleUpgrade>(v, task.requiredVehicle.upgradeList.Take(1));
+		Upgrades<ExcavatorShovelVehicleUpgrade>(v, task.requiredVehicle.upgradeList.Skip(1));
 		Gas(v);
 		string[] buttons = { "enterButton", "leaveButton", "digButton", "dropButton", "demolishButton" };
 		for (int i = 0; i < buttons.Length; i++)
@@ -190,12 +202,16 @@ public static class SiteScene {
 		load.constructionMarker.visuals.SetActive(false);
 	}
 
-	// The current machine and the state its buttons follow, its controls in view, the objectives.
+	// The current machine and the state its buttons follow, the day's weather and where its particles
+	// are, the machine's controls in view, the objectives.
 	public static string Describe () {
 		ControllableVehicle v = PlayerController.currentVehicle;
 		string state = "";
 		if (v is FrontEndVehicle f) state = f.isLoadFull ? " | load full" : " | load empty";
 		if (v is ExcavatorVehicle e) state = (e.isShovelFull ? " | shovel full" : " | shovel empty") + (e.isDigging ? " | digging" : "") + (e.isDropping ? " | dropping" : "");
+		WeatherAsset weather = WeatherController.currentWeather;
+		GameObject particles = Object.FindObjectOfType<WeatherController>().weatherParticle;
+		state += " | " + weather.weatherName.Text + (particles ? ", " + particles.name + " at " + particles.transform.position : "");
 		var inWindows = Object.FindObjectsOfType<GuiWindow>().SelectMany(w => w.GetComponentsInChildren<Collider>());
 		return "machine: " + v.vehicleAsset.vehicleName.Text + " at " + v.transform.position + state
 			+ " [" + string.Join(" ", Buttons().Except(inWindows).Select(c => c.name)) + "]\n"

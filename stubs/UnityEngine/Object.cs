@@ -56,8 +56,9 @@ namespace UnityEngine {
 
 		// Clones the GameObject (of the component) with its children; references into the
 		// original hierarchy point at the clone. The clone's root is active (prefabs are kept
-		// here as inactive templates).
+		// here as inactive templates). A destroyed or missing original is refused.
 		static Object Clone (Object original, bool placed, Vector3 position, Quaternion rotation) {
+			if (!original) throw new System.ArgumentException("The object to instantiate is null.");
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<Component>();

@@ -89,8 +89,8 @@ public static class LobbyScene {
 	static VehicleAsset Vehicle (int id, string en, string de, int price, int cc, int level, GameObject effect, params PartUpgradeAsset[] parts) {
 		return So<VehicleAsset>(v => { v.id = id; v.vehicleName = L(en, de); v.price = price; v.CCprice = cc; v.CCrepairCost = 5; v.requiredCCLevel = level; v.particleBuyEffect = effect; v.upgradeList.AddRange(parts); });
 	}
-	static PartUpgradeAsset Part (string en, string de, SoLocalizationText about, int price, int cc, int level, PartUpgradeAsset before, float parameter) {
-		return So<PartUpgradeAsset>(p => { p.partName = L(en, de); p.description = about; p.price = price; p.CCprice = cc; p.requiredCCLevel = level; p.preRequiredUpgrade = before; p.upgradeFirstParameter = parameter; });
+	static PartUpgradeAsset Part (string en, string de, int price, int cc, int level, PartUpgradeAsset before, float parameter) {
+		return So<PartUpgradeAsset>(p => { p.partName = L(en, de); p.description = L("More power", "Mehr Leistung"); p.price = price; p.CCprice = cc; p.requiredCCLevel = level; p.preRequiredUpgrade = before; p.upgradeFirstParameter = parameter; });
 	}
 	static TaskAsset Task (string en, string de, int reward, int exp, VehicleAsset v, SoLocalizationText material) {
 		return So<TaskAsset>(t => { t.description = L(en, de); t.reward = reward; t.exp = exp; t.requiredVehicle = v; t.requiredMaterial.Add(material); });
@@ -126,11 +126,10 @@ public static class LobbyScene {
 			(buyEffect, rain) = (Go("buyEffect", assets), Go("rain", assets));
 		}
 		// A part's parameter: the engine's speed factor; the excavator's hydraulics speed factor, then its shovel size.
-		SoLocalizationText power = L("More power", "Mehr Leistung");
-		PartUpgradeAsset engine1 = Part("Engine I", "Motor I", power, 300, 8, 1, null, 1.2f);
-		VehicleAsset loader = Vehicle(0, "Front loader", "Radlader", 0, 0, 1, buyEffect, engine1, Part("Engine II", "Motor II", power, 900, 20, 2, engine1, 1.5f)),
-			digger = Vehicle(1, "Excavator", "Bagger", 1500, 30, 1, buyEffect, Part("Hydraulics", "Hydraulik", power, 400, 10, 1, null, 1.5f),
-				Part("Big shovel", "Große Schaufel", L("Digs twice as much", "Gräbt doppelt so viel"), 600, 15, 1, null, 0.5f)),
+		PartUpgradeAsset engine1 = Part("Engine I", "Motor I", 300, 8, 1, null, 1.2f);
+		VehicleAsset loader = Vehicle(0, "Front loader", "Radlader", 0, 0, 1, buyEffect, engine1, Part("Engine II", "Motor II", 900, 20, 2, engine1, 1.5f)),
+			digger = Vehicle(1, "Excavator", "Bagger", 1500, 30, 1, buyEffect, Part("Hydraulics", "Hydraulik", 400, 10, 1, null, 1.5f),
+				Part("Big shovel", "Große Schaufel", 600, 15, 1, null, 0.5f)),
 			crane = Vehicle(2, "Crane", "Kran", 4000, 80, 3, buyEffect);
 		loader.isPurchasedAtStart = true;
 		TaskAsset gravel = Task("Move the gravel", "Kies umladen", 200, 30, loader, L("Gravel", "Kies")),

@@ -57,8 +57,8 @@ public class ControllableVehicle : MonoBehaviour {
         axisY = 0.0f;
 		if (PlayerController.currentVehicle == this && GameStatesController.state == GAME_STATE.NORMAL && !GameStatesController.isPaused
 		     && TutorialGuiWindow.currentTutorial == null && !RepairSimulationGuiWindow.isOnScreen) {
-            axisX = Mathf.Min(joyAxisX + Input.GetAxis("Horizontal"), 1.0f);
-            axisY = Mathf.Min(joyAxisY + Input.GetAxis("Vertical"), 1.0f);
+            axisX = Mathf.Clamp(joyAxisX + Input.GetAxis("Horizontal"), -1.0f, 1.0f);
+            axisY = Mathf.Clamp(joyAxisY + Input.GetAxis("Vertical"), -1.0f, 1.0f);
 		}
 	}
 

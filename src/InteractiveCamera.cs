@@ -39,6 +39,8 @@ public class InteractiveCamera : MonoBehaviour {
 		bool hitObject;
 		hitObject = Physics.Raycast(ray,out hit);
 		if( !hitObject ) {
+			if( lastObjectInteractiveComponent[touchId] != null )
+				lastObjectInteractiveComponent[touchId].OnMouseExit();
 			lastObject[touchId] = null;
 			lastObjectInteractiveComponent[touchId] = null;
 			somethingBelowMouse[touchId] = false;
@@ -110,7 +112,7 @@ public class InteractiveCamera : MonoBehaviour {
 		if( Application.platform == RuntimePlatform.IPhonePlayer
 				|| Application.platform == RuntimePlatform.Android) {
 			for( int i = 0; i < Input.touches.Length; ++i ) {
-				HandleSingleTap( new Vector3( Input.touches[i].position.x, Input.touches[i].position.y, 0 ), Input.touches[i].phase == TouchPhase.Began, Input.touches[i].phase == TouchPhase.Ended, Input.touches[i].phase != TouchPhase.Ended, Input.touches[i].fingerId );
+				HandleSingleTap( new Vector3( Input.touches[i].position.x, Input.touches[i].position.y, 0 ), Input.touches[i].phase == TouchPhase.Began, Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled, Input.touches[i].phase != TouchPhase.Ended && Input.touches[i].phase != TouchPhase.Canceled, Input.touches[i].fingerId );
 			}
 		} else {
 			HandleSingleTap( Input.mousePosition, Input.GetMouseButtonDown(0), Input.GetMouseButtonUp(0), Input.GetMouseButton(0), 0 );

@@ -42,7 +42,7 @@ public class InteractiveGuiObjectSwipe : InteractiveGuiObject
 	}
 	
 	void Awake() {
-		currentPositionX = startPosition;
+		currentPositionX = swipableObject.transform.position.x;
 	}
 
 	void LateUpdate() {

@@ -42,7 +42,7 @@ public class TaskGuiWindow : GuiWindow {
 		Random.seed = GameController.day;
 		randomList = new List<ConcractTemplateAsset>();
 		foreach(ConcractTemplateAsset ct in GameController.GetConcractTemplateList()){
-			randomList.Insert(Random.Range(0,randomList.Count),ct);
+			randomList.Insert(Random.Range(0,randomList.Count+1),ct);
 		}
 		
 		int normalContractLimit = 0;

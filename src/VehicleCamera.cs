@@ -68,12 +68,13 @@ public class VehicleCamera : MonoBehaviour {
 		
 		RaycastHit rayCastHit;
 		Ray ray = new Ray(target.transform.position, (transform.position - target.transform.position).normalized);
+		float viewDistance = distance;
 		if (Physics.Raycast(ray, out rayCastHit, distance, (1 << 9) | (1 << 27)))
 		{
-			distance = Mathf.Abs((target.transform.position - rayCastHit.point).magnitude);
+			viewDistance = Mathf.Abs((target.transform.position - rayCastHit.point).magnitude);
 		}
 
-		transform.localPosition = transform.localRotation * new Vector3(0.0f, 0.0f, -distance);
+		transform.localPosition = transform.localRotation * new Vector3(0.0f, 0.0f, -viewDistance);
 	}
 
 	private void orbit() {

@@ -272,9 +272,15 @@ public class GameplayTests {
 		Near(new Vector3(-7, 0, 0), cam.transform.localPosition);
 		Axis("Mouse ScrollWheel", 2, 1);
 		Near(new Vector3(-5, 0, 0), cam.transform.localPosition);
-		SiteScene.Box(Go("wall", null, -3)).gameObject.layer = 9;
+		GameObject wall = Go("wall", null, -3);
+		SiteScene.Box(wall).gameObject.layer = 9;
 		Frames(1);
 		Near(new Vector3(-2.5f, 0, 0), cam.transform.localPosition);
+		cam.mouseButtonOrbit = MOUSE_BUTTON.MOUSE_RIGHT;   // not held: the distance is kept
+		Frames(1);
+		wall.SetActive(false);
+		Frames(1);
+		Near(new Vector3(-5, 0, 0), cam.transform.localPosition);   // back once the wall is gone
 	}
 
 	[Fact]

@@ -31,6 +31,7 @@ public class LibraryTests {
 
 	[Fact]
 	public void Job28_VertexShadowsBakeGreysFromDirectionalLightsAndCastersAndRebakeWhenTheMeshChanges () {
+		Sun(LightType.Point, 90);   // adds no rays, so it does not count below
 		Sun(LightType.Directional, 90);   // from straight above
 		Sun(LightType.Directional, 45);   // from above, behind (-z)
 		foreach (var (x, z) in new[] { (0f, 0f), (5f, 0f), (5f, -3f) }) {
@@ -53,6 +54,21 @@ public class LibraryTests {
 		c.GetComponent<MeshFilter>().mesh = second;
 		Frames(2);
 		Assert.Equal(new byte[] { 100, 255 }, Greys(second));
+		Mesh third = Verts(0, 5, 10);
+		c.GetComponent<MeshFilter>().mesh = third;
+		Frames(1);
+		c.enabled = false;   // while its job is pending
+		Frames(2);
+		c.enabled = true;
+		Frames(2);
+		Assert.False(c.IsBusy);
+		Assert.Equal(new byte[] { 177, 100, 255 }, Greys(third));
+		foreach (var l in UnityEngine.Object.FindObjectsOfType<VertexShadowLightSource>()) l.enabled = false;
+		Mesh unlit = Verts(0);
+		c.GetComponent<MeshFilter>().mesh = unlit;
+		Frames(2);
+		Assert.False(c.IsBusy);
+		Assert.Equal(new byte[] { 255 }, Greys(unlit));   // no light: an empty job, nothing shadowed
 	}
 
 	[Fact]

@@ -144,6 +144,10 @@ public class LobbyTests : LobbyTest {
 	public void Job08_ContractsOfTheDay () {
 		Sprite photo = lc.taskGuiWindow.taskPrefab.suburbPhotoSprite = new Sprite();
 		Tap("startButton", "contractsButton");
+		ConcractTemplateAsset first = GameController.instance.concractTemplateList[0];   // listed every day, and first on some
+		Assert.Contains(Enumerable.Range(2, 6), d => { day = d; Tap("backButton", "contractsButton"); return lc.taskGuiWindow.tempTaskList[0].contractTemplate == first; });
+		day = 1;
+		Tap("backButton", "contractsButton");
 		List<TaskContainer> t = lc.taskGuiWindow.tempTaskList;
 		Assert.Equal(2, t.Count); // the gravel job for today, one for later
 		int now = t.FindIndex(c => c.contractTemplate.sceneName == "simulation small"), later = 1 - now;
@@ -428,5 +432,13 @@ public class LobbyTests : LobbyTest {
 		Click(0);
 		Assert.Contains("click", p.log);
 		Assert.Equal(1, pings); // the vanish kind sends its message once
+		Engine.AddScene("list", () => {   // a list in a window at x 3 keeps its place
+			GameObject list = LobbyScene.Go("list", LobbyScene.Go("window", null, 3).transform);
+			var s = list.AddComponent<InteractiveGuiObjectSwipe>();
+			(s.swipableObject, s.xMin) = (list, -10);
+		});
+		Application.LoadLevel("list");
+		LobbyScene.Frames(10);
+		Assert.Equal(3f, Find<InteractiveGuiObjectSwipe>().transform.position.x, 3);
 	}
 }

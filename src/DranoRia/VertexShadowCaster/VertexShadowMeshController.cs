@@ -59,12 +59,19 @@ namespace DranoRia.VertexShadowCaster {
 		
 		void OnEnable() {
 			this.stagedComputationAgent.OnJobComplete += this.HandleOnJobComplete;
+			// The job withdrawn in OnDisable, whose completion could not be heard, starts again.
+			if ( this.job != null ) {
+				this.stagedComputationAgent.AddJob( this.job );
+			}
 
 			VertexShadowMeshController.AllShadowMeshControllers.Add( this );
 		}
 		
 		void OnDisable() {
 			this.stagedComputationAgent.OnJobComplete -= this.HandleOnJobComplete;
+			if ( this.job != null ) {
+				this.stagedComputationAgent.RemoveJob( this.job );
+			}
 
 			VertexShadowMeshController.AllShadowMeshControllers.Remove( this );
 		}
@@ -84,14 +91,18 @@ namespace DranoRia.VertexShadowCaster {
 					tallies[element.vertexIndex] += ( element.result.Value ) ? 1 : 0;
 				}
 
-				int nLights = VertexShadowLightSource.AllLights.Count;
+				// Only directional lights add rays, so only they count.
+				int nLights = 0;
+				foreach ( VertexShadowLightSource shadowLight in VertexShadowLightSource.AllLights ) {
+					nLights += ( shadowLight.light.type == LightType.Directional ) ? 1 : 0;
+				}
 				int shadowRange = 255 - this.shadowFloor;
 				for ( int i = 0; i < tallies.Length; ++i ) {
 					var tally = tallies[i];
 					// Maps more hits to a darker gray. With shadowFloor 100 and nLights 2,
 					// shadowRange is 155, so 0 hits give 255, 1 hit gives 100 + 155 / 2 = 177, and
-					// 2 hits give 100.
-					tallies[i] = this.shadowFloor + ( nLights - tally ) * shadowRange / nLights;
+					// 2 hits give 100. With no directional light nothing is shadowed: 255.
+					tallies[i] = ( nLights == 0 ) ? 255 : this.shadowFloor + ( nLights - tally ) * shadowRange / nLights;
 				}
 				
 				Color32[] vertexColors = new Color32[mesh.vertexCount];
@@ -166,6 +177,7 @@ namespace DranoRia.VertexShadowCaster {
 			if ( this.monitor.Evaluate() ) {
 				if ( this.job != null ) {
 					this.stagedComputationAgent.RemoveJob( this.job );
+					this.job = null;
 				}
 
 				var mesh = this.filter.mesh;

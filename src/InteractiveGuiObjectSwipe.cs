@@ -46,8 +46,8 @@ public class InteractiveGuiObjectSwipe : InteractiveGuiObject
 	}
 
 	void LateUpdate() {
-		float fl = Mathf.SmoothDamp(swipableObject.transform.position.x, currentPositionX, ref outVel, Mathf.Abs(swipableObject.transform.position.x - currentPositionX) / 80);
-		swipableObject.transform.position = new Vector3(fl, swipableObject.transform.position.y, swipableObject.transform.position.z);
+		float smoothedX = Mathf.SmoothDamp(swipableObject.transform.position.x, currentPositionX, ref outVel, Mathf.Abs(swipableObject.transform.position.x - currentPositionX) / 80);
+		swipableObject.transform.position = new Vector3(smoothedX, swipableObject.transform.position.y, swipableObject.transform.position.z);
 		if (swipableObject.transform.localPosition.x > xMax) {
 			swipableObject.transform.localPosition = new Vector3(xMax, swipableObject.transform.localPosition.y, swipableObject.transform.localPosition.z);
 		}

@@ -29,9 +29,9 @@ public class InteractiveGuiObjectVehicleToggle : InteractiveGuiObject
 			
 			PlayerController.playerController.NextVehicle();
 			
-			InteractiveGuiObjectVehicleToggle[] ss = GuiController.guiController.vehicleGuiSpot.GetComponentsInChildren<InteractiveGuiObjectVehicleToggle>();
+			InteractiveGuiObjectVehicleToggle[] vehicleToggles = GuiController.guiController.vehicleGuiSpot.GetComponentsInChildren<InteractiveGuiObjectVehicleToggle>();
 			
-			foreach (InteractiveGuiObjectVehicleToggle temp in ss) {
+			foreach (InteractiveGuiObjectVehicleToggle temp in vehicleToggles) {
 				if (temp.GetComponent<Animation>() != null) {
 					temp.GetComponent<Animation>().Play();
 				}

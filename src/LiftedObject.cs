@@ -13,9 +13,9 @@ public class LiftedObject : TaskObject {
 	}
 	
 	public void DisableObject() {
-		Collider[] ss = GetComponents<Collider>();
+		Collider[] colliders = GetComponents<Collider>();
 		
-		foreach (Collider temp in ss) {
+		foreach (Collider temp in colliders) {
 			temp.enabled = false;
 		}
 		if (constructionMarker != null) {
@@ -28,9 +28,9 @@ public class LiftedObject : TaskObject {
 	
 	public void EnableObject() {
 		
-		Collider[] ss = GetComponents<Collider>();
+		Collider[] colliders = GetComponents<Collider>();
 		
-		foreach (Collider temp in ss) {
+		foreach (Collider temp in colliders) {
 			temp.enabled = true;
 		}
 		if (constructionMarker != null) {

@@ -91,14 +91,14 @@ public class OptionsGuiWindow : GuiWindow
 			text.GetComponent<GUIText>().text = text.localizedText.Text;
 		}
 
-		LocalizedStringOnAwake[] localizedText2 = FindObjectsOfType<LocalizedStringOnAwake>();
-		foreach (LocalizedStringOnAwake text in localizedText2) {
+		LocalizedStringOnAwake[] localizedStrings = FindObjectsOfType<LocalizedStringOnAwake>();
+		foreach (LocalizedStringOnAwake text in localizedStrings) {
 			text.GetComponent<TextMesh>().text = text.localizedText.Text;
 		}
 		
-		WeatherGuiWindow www = FindObjectOfType<WeatherGuiWindow>();
-		if (www != null) {
-			www.RefreshText();
+		WeatherGuiWindow weatherGuiWindow = FindObjectOfType<WeatherGuiWindow>();
+		if (weatherGuiWindow != null) {
+			weatherGuiWindow.RefreshText();
 		}        
 		
 

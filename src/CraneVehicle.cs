@@ -57,7 +57,7 @@ public class CraneVehicle : ControllableVehicle {
 		{
 			 if (newPositionRailedObjectY > -13.0f
 			     &&
-			     newPositionRailedObjectY < -0.0f
+			     newPositionRailedObjectY < 0.0f
 			     )
 	        {
 	            railedObject.transform.localPosition = new Vector3(railedObject.transform.localPosition.x, newPositionRailedObjectY, railedObject.transform.localPosition.z);
@@ -71,7 +71,7 @@ public class CraneVehicle : ControllableVehicle {
 				  railedObject.transform.localPosition = new Vector3(railedObject.transform.localPosition.x, -13.0f, railedObject.transform.localPosition.z);
 			}
 	        else
-			if (newPositionRailedObjectY > -0.0f)
+			if (newPositionRailedObjectY > 0.0f)
 			{
 				railedObject.transform.localPosition = new Vector3(railedObject.transform.localPosition.x, 0.0f, railedObject.transform.localPosition.z);
 			}

@@ -34,9 +34,7 @@ public class GoogleMobileAdsScript : MonoBehaviour {
 	private void RequestBanner ()
 	{
 		
-		string adUnitId;
-		adUnitId = adUnitBannerIdAndroid;
-		bannerView = new BannerView (adUnitId, AdSize.SmartBanner, AdPosition.Top);
+		bannerView = new BannerView (adUnitBannerIdAndroid, AdSize.SmartBanner, AdPosition.Top);
 		bannerView.AdLoaded += HandleAdLoaded;
 		bannerView.AdFailedToLoad += HandleAdFailedToLoad;
 		bannerView.AdOpened += HandleAdOpened;
@@ -48,9 +46,7 @@ public class GoogleMobileAdsScript : MonoBehaviour {
 
 	private void RequestInterstitial ()
 	{
-		string adUnitId;
-		adUnitId = adUnitIdAndroid;
-		interstitial = new InterstitialAd (adUnitId);
+		interstitial = new InterstitialAd (adUnitIdAndroid);
 		interstitial.AdLoaded += HandleInterstitialLoaded;
 		interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
 		interstitial.AdOpened += HandleInterstitialOpened;

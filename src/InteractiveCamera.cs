@@ -33,11 +33,9 @@ public class InteractiveCamera : MonoBehaviour {
 				lastObjectInteractiveComponent[touchId] = null;
 				return;
 			} 
-		Ray ray;
+		Ray ray = camera.ScreenPointToRay( tapPosition );
 		RaycastHit hit;
-		ray = camera.ScreenPointToRay( tapPosition );
-		bool hitObject;
-		hitObject = Physics.Raycast(ray,out hit);
+		bool hitObject = Physics.Raycast(ray,out hit);
 		if( !hitObject ) {
 			if( lastObjectInteractiveComponent[touchId] != null )
 				lastObjectInteractiveComponent[touchId].OnMouseExit();

@@ -153,7 +153,7 @@ public class SummaryGuiWindow : GuiWindow
 		
 		yield return new WaitForSeconds(0.8f);
 		
-		int expAddSize = Mathf.Max(1, (int)(expSum / 20));
+		int expAddSize = Mathf.Max(1, expSum / 20);
 		for(int a = expFromBefore; a < GameController.experience; a+= expAddSize)
 		{
 			currentExpText.text = "";

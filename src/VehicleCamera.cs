@@ -91,7 +91,7 @@ public class VehicleCamera : MonoBehaviour {
 			x += Input.GetAxis("Horizontal2") * xSpeed * 0.02f;
 			Debug.Log("x "+x);
 			y = clampAngle(y, yMinLimit, yMaxLimit);
-			calcRotation((x), y);
+			calcRotation(x, y);
 			calcDistance();
 		}
 	}
@@ -109,7 +109,6 @@ public class VehicleCamera : MonoBehaviour {
 	private void snap() {
 		Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit rayCastHit;
-		rayCastHit = new RaycastHit();
 		if (Physics.Raycast(ray, out rayCastHit, 4000, ~panningLayer))
 		{
 			newTargetPosition = rayCastHit.point;

@@ -107,7 +107,7 @@ public class VehicleContainer : MonoBehaviour
 
 	private void OnRepair () {
 		vehicleAsset.vehicleDurability.repairEndTime = GameController.GetTimeNow();
-		vehicleAsset.vehicleDurability.repairEndTime = vehicleAsset.vehicleDurability.repairEndTime.AddSeconds((double)GetRepairSeconds());
+		vehicleAsset.vehicleDurability.repairEndTime = vehicleAsset.vehicleDurability.repairEndTime.AddSeconds(GetRepairSeconds());
 		vehicleAsset.vehicleDurability.durability = 100;
 		vehicleAsset.vehicleDurability.repairStartTime = GameController.GetTimeNow();
 		GameController.Save();
@@ -153,7 +153,7 @@ public void OnBuyCCVehicleButtonClick () {
 			GameController.cash -= vehicleAsset.price;
 			vehicleAsset.isPurchased = true;
 			GameController.SaveVehicleState(vehicleAsset.id);
-			GameObject particleObj = Instantiate(vehicleAsset.particleBuyEffect, particleSpawnPoint.transform.position, particleSpawnPoint.transform.rotation) as GameObject;
+			Instantiate(vehicleAsset.particleBuyEffect, particleSpawnPoint.transform.position, particleSpawnPoint.transform.rotation);
 			AudioSourceController.PlaySound2D(purchaseSound);
 		}
 	}
@@ -165,7 +165,7 @@ public void OnBuyCCVehicleButtonClick () {
 			vehicleAsset.isPurchased = true;
 			
 			GameController.SaveVehicleState(vehicleAsset.id);
-			GameObject particleObj = Instantiate(vehicleAsset.particleBuyEffect, particleSpawnPoint.transform.position, particleSpawnPoint.transform.rotation) as GameObject;
+			Instantiate(vehicleAsset.particleBuyEffect, particleSpawnPoint.transform.position, particleSpawnPoint.transform.rotation);
 			AudioSourceController.PlaySound2D(purchaseSound);
 		}
 	}

@@ -21,15 +21,13 @@ public class WeatherController : MonoBehaviour {
 		if(Application.loadedLevel != 0){
 			if(currentWeather.particleEffect){
 				SetToTargetTransform targetPoint = FindObjectOfType<SetToTargetTransform>();
-				GameObject inst = (GameObject)Instantiate(currentWeather.particleEffect,targetPoint.transform.position + new Vector3(0f,8f,0f),targetPoint.transform.rotation);
-				weatherParticle = inst;
+				weatherParticle = (GameObject)Instantiate(currentWeather.particleEffect,targetPoint.transform.position + new Vector3(0f,8f,0f),targetPoint.transform.rotation);
 			}
 		}else{
 			
 			if(currentWeather.particleEffect){
 				Camera cam = FindObjectOfType<Camera>();
-				GameObject inst = (GameObject)Instantiate(currentWeather.particleEffect,cam.transform.position + new Vector3(0f,7f,0f),cam.transform.rotation);
-				weatherParticle = inst;
+				weatherParticle = (GameObject)Instantiate(currentWeather.particleEffect,cam.transform.position + new Vector3(0f,7f,0f),cam.transform.rotation);
 			}
 		}
 		

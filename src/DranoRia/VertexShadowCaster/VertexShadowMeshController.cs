@@ -110,7 +110,7 @@ namespace DranoRia.VertexShadowCaster {
 					// Since the tally never exceeds nLights, each value lies between shadowFloor
 					// and 255, so the byte cast keeps it unchanged.
 					byte value = ( byte )tallies[i];
-					vertexColors[i] = new Color32( value, value, value, ( byte )255 );
+					vertexColors[i] = new Color32( value, value, value, 255 );
 				}
 
 				mesh.colors32 = vertexColors;

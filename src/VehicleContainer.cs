@@ -108,7 +108,7 @@ public class VehicleContainer : MonoBehaviour
 	private void OnRepair () {
 		vehicleAsset.vehicleDurability.repairEndTime = GameController.GetTimeNow();
 		vehicleAsset.vehicleDurability.repairEndTime = vehicleAsset.vehicleDurability.repairEndTime.AddSeconds(GetRepairSeconds());
-		vehicleAsset.vehicleDurability.durability = 100;
+		vehicleAsset.vehicleDurability.durability = VehicleAsset.maxRepair;
 		vehicleAsset.vehicleDurability.repairStartTime = GameController.GetTimeNow();
 		GameController.Save();
 	}
@@ -127,7 +127,7 @@ public class VehicleContainer : MonoBehaviour
 
 	/// <returns>The repair seconds.</returns>
 	private int GetRepairSeconds () {
-		return (int)((100f-vehicleAsset.vehicleDurability.durability)*2f*vehicleAsset.damageTimeMultiplier);
+		return (int)((VehicleAsset.maxRepair-vehicleAsset.vehicleDurability.durability)*2f*vehicleAsset.damageTimeMultiplier);
 	}
 
 	public void OnBuyVehicleButtonClick () {
